@@ -1,0 +1,488 @@
+using System;
+using System.Web;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Security.Cryptography.X509Certificates;
+using GynDMP.PatientsService;
+using Microsoft.Web.Services3;
+using Microsoft.Web.Services3.Addressing;
+
+using MIROZA.DMP;
+using lantavo;
+using lib;
+using System.Windows.Forms;
+using System.Security.Cryptography;
+
+namespace GynDMP
+{
+    public partial class GynDMPClient
+    {
+        #region PRIVATES
+
+        private void dmpLoadPatientDone(object sender, PatientGetDemographics_PRPA_IN201307UV02CompletedEventArgs e)
+        {
+            try
+            {
+                if (e.Error != null)
+                {
+                    dmpResponseCode = "ERROR";
+                    dmpResponseMessage = e.Error.Message;
+                    dmpResponseResult = false;
+                    if (OnAsyncEndOfProcess != null)
+                        OnAsyncEndOfProcess(this, null);
+                    return;
+                }
+            }
+            catch (System.Net.WebException wex)
+            {
+                dmpResponseResult = false;
+                dmpResponseMessage = wex.Message;
+                return;
+            }
+            catch (Exception ex)
+            {
+                dmpResponseResult = false;
+                dmpResponseMessage = ex.Message;
+                return;
+            }
+
+            // - récupération de PRPA_IN201308UV02 :
+            PRPA_IN201308UV02 rslt = e.Result;
+
+            switch (rslt.acknowledgement[0].typeCode)
+            {
+                case AcknowledgementType.AA:
+                    dmpResponseCode = rslt.controlActProcess.reasonCode[0].code; // ok
+                    dmpResponseMessage = rslt.controlActProcess.reasonCode[0].displayName;
+                    dmpResponseResult = dmpResponseCode == "CNSLT_DATA";
+                    break;
+                case AcknowledgementType.AE:
+                    dmpResponseCode = rslt.acknowledgement[0].acknowledgementDetail[0].code.code; // ex : 5002
+                    dmpResponseMessage = rslt.acknowledgement[0].acknowledgementDetail[0].text.Text[0]; // ex : Patient non trouvé.
+                    dmpResponseResult = false;
+                    break;
+                case AcknowledgementType.AR:
+                    break;
+                case AcknowledgementType.CA:
+                    break;
+                case AcknowledgementType.CE:
+                    break;
+                case AcknowledgementType.CR:
+                    break;
+            }
+            if (dmpResponseResult)
+                if (preFormatResponseDataEnabled)
+                {
+                    try
+                    {
+                        PRPA_MT201303UV02Person curSubject1Patient;
+                        int telecomCnt;
+                        curSubject1Patient = (PRPA_MT201303UV02Person)e.Result.controlActProcess.subject[0].registrationEvent.subject1.patient.Item;
+                        dmpResponsePreFormatedData = ("[TD1_3]\r\n");
+                        dmpResponsePreFormatedData += ("insc=" + e.Result.controlActProcess.subject[0].registrationEvent.subject1.patient.id[0].extension + "\r\n");
+                        foreach (ENXP curNPart in curSubject1Patient.name[0].Items)
+                        {
+                            if (curNPart.qualifier != null)
+                                dmpResponsePreFormatedData += (curNPart.GetType().Name.Substring(2) + curNPart.qualifier[0].ToString() + "=" + curNPart.Text[0] + "\r\n");
+                            else dmpResponsePreFormatedData += (curNPart.GetType().Name.Substring(2) + "=" + curNPart.Text[0] + "\r\n");
+                        }
+                        telecomCnt = 0;
+                        foreach (TEL curTEL in curSubject1Patient.telecom)
+                        {
+                            // Il y a pour le moment (Janvier 2020 W5d) 2 formats incompatibles supportés :
+                            if (curTEL.value.StartsWith("tel:"))
+                            {
+                                if (curTEL.use != null)
+                                    dmpResponsePreFormatedData += ("telecom" + curTEL.use[0].ToString() + "=" + curTEL.value + "\r\n");
+                            }
+                            else if (curTEL.value.StartsWith("mailto:"))
+                            {
+                                dmpResponsePreFormatedData += ("telecomMail=" + curTEL.value + "\r\n");
+                            }
+                            telecomCnt++;
+                        }
+                        dmpResponsePreFormatedData += ("administrativeGenderCode=" + curSubject1Patient.administrativeGenderCode.code + "\r\n");
+                        dmpResponsePreFormatedData += ("birthTime=" + curSubject1Patient.birthTime.value + "\r\n");
+                        // curSubject1Patient.addr[0] is always present in a response message
+                        foreach (ADXP curAPart in curSubject1Patient.addr[0].Items)
+                        {
+                            if (curAPart.Text != null)
+                                dmpResponsePreFormatedData += (curAPart.GetType().Name.Substring(4) + "=" + curAPart.Text[0] + "\r\n");
+                        }
+                        foreach (PRPA_MT201303UV02Subject4 curSubject4 in e.Result.controlActProcess.subject[0].registrationEvent.subject1.patient.subjectOf)
+                        {
+                            BL curAdminObs = (BL)curSubject4.administrativeObservation.value;
+                            dmpResponsePreFormatedData += (curSubject4.administrativeObservation.code.code + "=" + curAdminObs.value.ToString() + "\r\n");
+                        }
+                    }
+                    catch (Exception) { }
+                }
+            if (OnAsyncEndOfProcess != null)
+                OnAsyncEndOfProcess(this, null);
+        }
+
+        public bool dmpSavePatient(string insc, string parameters, bool async)
+        {
+            CMemIni parametersIni = new CMemIni();
+            parametersIni.LoadFromString(parameters, false);
+
+            INSC = insc;
+            dmpResponseXML = string.Empty;
+            dmpResponseResult = false;
+            dmpResponseCode = string.Empty;
+            dmpResponseMessage = string.Empty;
+            dmpResponsePreFormatedData = string.Empty;
+            dmpTransaction = "TD1_3b";
+            traceSuffixFile = string.Empty;
+            TraceExtension.dmpClient = this;
+            if (vitaleEtat == "T")
+                if (_runMode == DMPRunMode_Enum.dmpRunMode_Prod)
+                {
+                    dmpResponseXML = string.Empty;
+                    dmpResponseMessage = "Impossible d'utiliser une carte de test sur un environnement de production";
+                    dmpResponseResult = false;
+                    dmpResponsePreFormatedData = string.Empty;
+                    return false;
+                }
+
+            #region CREATION DU SERVICE WEB
+            if (gdpService == null)
+            {
+                gdpService = new GynDMP.PatientsService.GDP_Service();
+                gdpService.Url = _dmpWSUrl + "patients";
+                if (_authCertificate != null && gdpService.Url.StartsWith("https"))
+                {
+                    System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls;
+                    gdpService.ClientCertificates.Add(_authCertificate);
+                }
+            }
+            #endregion
+
+            #region CONSTRUCTION DE L'EN-TETE DU MESSAGE (SOAP)
+            try
+            {
+                headerGenerate(gdpService, insc, "urn:hl7-org:v3:PRPA_IN201314UV02");
+            }
+            catch (Exception ex)
+            {
+                dmpResponseMessage = "Erreur lors de création de l'en-tête : " + ex.Message;
+                return false;
+            }
+            #endregion
+
+            #region DEBUT DE CONSTRUCTION DU MESSAGE
+            PRPA_IN201314UV02 newMsg = new PRPA_IN201314UV02();
+
+            newMsg.ITSVersion = "XML_1.0";
+            II id = new II();
+            id.root = "1.2.250.1.999.1.1.356.3";
+            id.extension = System.Guid.NewGuid().ToString();
+            newMsg.id = id;
+            TS creationTime = new TS();
+            creationTime.value = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+            newMsg.creationTime = creationTime;
+            II interactionId = new II();
+            interactionId.root = "2.16.840.1.113883.1.6";
+            interactionId.extension = "PRPA_IN201311UV02";
+            newMsg.interactionId = interactionId;
+            CS processingCode_ = new CS();
+            processingCode_.code = processingCode;
+            newMsg.processingCode = processingCode_;
+            CS processingModeCode = new CS();
+            processingModeCode.code = "T";
+            newMsg.processingModeCode = processingModeCode;
+            CS acceptAckCode = new CS();
+            acceptAckCode.code = "AL";
+            newMsg.acceptAckCode = acceptAckCode;
+            // receiver:
+            MCCI_MT000100UV01Receiver receiver = new MCCI_MT000100UV01Receiver();
+            receiver.typeCode = CommunicationFunctionType.RCV;
+            // receiver.device:
+            MCCI_MT000100UV01Device receiverDevice = new MCCI_MT000100UV01Device();
+            receiverDevice.classCode = EntityClassDevice.DEV;
+            receiverDevice.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            II rdId = new II();
+            rdId.root = "1.2.250.1.213.4.1.1.1";
+            receiverDevice.id = new II[] { rdId };
+            SC rsDeviceName = new SC();
+            rsDeviceName.Text = new string[] { "DMP" };
+            receiverDevice.softwareName = rsDeviceName;
+            receiver.device = receiverDevice;
+            newMsg.receiver = new MCCI_MT000100UV01Receiver[] { receiver };
+            // sender:
+            MCCI_MT000100UV01Sender sender = new MCCI_MT000100UV01Sender();
+            sender.typeCode = CommunicationFunctionType.SND;
+            // sender.device:
+            MCCI_MT000100UV01Device senderDevice = new MCCI_MT000100UV01Device();
+            senderDevice.classCode = EntityClassDevice.DEV;
+            senderDevice.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            II senderId = new II();
+            senderId.root = "1.2.250.1.999.1.1.356";
+            senderDevice.id = new II[] { senderId };
+            SC senderDeviceName = new SC();
+            senderDeviceName.Text = new string[] { LPS_Nom };
+            senderDevice.softwareName = senderDeviceName;
+            SC senderMany = new SC();
+            senderMany.Text = new string[] { LPS_Editeur };
+            senderDevice.manufacturerModelName = senderMany;
+            sender.device = senderDevice;
+            newMsg.sender = sender;
+            // controlActProcess:
+            PRPA_IN201314UV02MFMI_MT700721UV01ControlActProcess controlActProcess = new PRPA_IN201314UV02MFMI_MT700721UV01ControlActProcess();
+            controlActProcess.classCode = ActClassControlAct.CACT;
+            controlActProcess.moodCode = x_ActMoodIntentEvent.EVN;
+            CE reasonCode = new CE();
+            reasonCode.code = "MODIF_DATA";
+            reasonCode.codeSystem = "1.2.250.1.213.1.1.4.11";
+            reasonCode.displayName = "Modification des données de gestion du dossier";
+            controlActProcess.reasonCode = new CE[] { reasonCode };
+
+            // PRPA_IN201314UV02MFMI_MT700721UV01Subject1 :
+            PRPA_IN201314UV02MFMI_MT700721UV01Subject1 rQSubject1 = new PRPA_IN201314UV02MFMI_MT700721UV01Subject1();
+            rQSubject1.typeCode = ActRelationshipHasSubject.SUBJ;
+            rQSubject1.contextConductionInd = false;
+            // PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest
+            PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest rR = new PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest();
+            rR.classCode = ActClassRegistration.REG;
+            rR.moodCode = ActMoodRequest.RQO;
+            // rR.statusCode :
+            PRPA_MT201302UV02PatientstatusCode rStatusCode = new PRPA_MT201302UV02PatientstatusCode();
+            rStatusCode.code = "active";
+            rR.statusCode = rStatusCode;
+            // rR.subject1:
+            PRPA_IN201314UV02MFMI_MT700721UV01Subject2 rQPatient = new PRPA_IN201314UV02MFMI_MT700721UV01Subject2();
+            rQPatient.typeCode = ParticipationTargetSubject.SBJ;
+            // patient: 
+            PRPA_MT201302UV02Patient patient = new PRPA_MT201302UV02Patient();
+            PRPA_MT201302UV02Patientid pId1 = new PRPA_MT201302UV02Patientid();
+            pId1.root = "1.2.250.1.213.1.4.2";
+            pId1.extension = insc;
+            patient.id = new PRPA_MT201302UV02Patientid[] { pId1 };
+            patient.classCode = RoleClassPatient.PAT;
+            patient.statusCode = rStatusCode;
+            PRPA_MT201302UV02Person person = new PRPA_MT201302UV02Person();
+            CE administrativeGenderCode = new CE();
+            administrativeGenderCode.code = parametersIni.GetKeyValue("TD1_3", "administrativeGenderCode");
+            person.administrativeGenderCode = administrativeGenderCode;
+            PN name = new PN();
+            name.Items = new ENXP[4];
+            if (parametersIni.GetKeyValue("TD1_3", "prefix").Length > 0)
+            {
+                enprefix prefix = new enprefix();
+                prefix.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "prefix") };
+                name.Items[0] = prefix;
+            }
+            enfamily familyBR = new enfamily();
+            familyBR.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "familyBR") };
+            familyBR.qualifier = new EntityNamePartQualifier[] { EntityNamePartQualifier.BR };
+            name.Items[1] = familyBR;
+            enfamily familySP = new enfamily();
+            familySP.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "familySP") };
+            familySP.qualifier = new EntityNamePartQualifier[] { EntityNamePartQualifier.SP };
+            name.Items[2] = familySP;
+            engiven given = new engiven();
+            given.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "given") };
+            name.Items[3] = given;
+            person.name = new PN[] { name };
+            patient.Item = person;
+            int telecomCnt = 0;
+            if (parametersIni.GetKeyValue("TD1_3", "telecomHP").Length > 4)
+                telecomCnt++;
+            if (parametersIni.GetKeyValue("TD1_3", "telecomMC").Length > 4)
+                telecomCnt++;
+            if (parametersIni.GetKeyValue("TD1_3", "telecomMailto").Length > 7)
+                telecomCnt++;
+            person.telecom = new TEL[telecomCnt];
+            telecomCnt = 0;
+            if (parametersIni.GetKeyValue("TD1_3", "telecomHP").Length > 4)
+            {
+                TEL telecom = new TEL();
+                telecom.use = new TelecommunicationAddressUse[] { TelecommunicationAddressUse.HP };
+                telecom.value = parametersIni.GetKeyValue("TD1_3", "telecomHP");
+                person.telecom[telecomCnt] = telecom;
+                telecomCnt++;
+            }
+            if (parametersIni.GetKeyValue("TD1_3", "telecomMC").Length > 4)
+            {
+                TEL telecom = new TEL();
+                telecom.use = new TelecommunicationAddressUse[] { TelecommunicationAddressUse.MC };
+                telecom.value = parametersIni.GetKeyValue("TD1_3", "telecomMC");
+                person.telecom[telecomCnt] = telecom;
+                telecomCnt++;
+            }
+            if (parametersIni.GetKeyValue("TD1_3", "telecomMailto").Length > 7)
+            {
+                TEL telecom = new TEL();
+                telecom.value = parametersIni.GetKeyValue("TD1_3", "telecomMailto");
+                person.telecom[telecomCnt] = telecom;
+            }
+            //birthTime
+            TS birthTime = new TS();
+            birthTime.value = parametersIni.GetKeyValue("TD1_3", "birthTime");
+            person.birthTime = birthTime;
+            if (parametersIni.GetKeyValue("TD1_3", "city").Length > 0)
+            {
+                AD postalAddress = new AD();
+                adxpstreetAddressLine streetAddressLine = new adxpstreetAddressLine();
+                streetAddressLine.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "streetAddressLine") };
+                postalAddress.Items = new ADXP[4];
+                postalAddress.Items[0] = streetAddressLine;
+                adxppostalCode postalCode = new adxppostalCode();
+                postalCode.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "postalCode") };
+                postalAddress.Items[1] = postalCode;
+                adxpcity city = new adxpcity();
+                city.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "city") };
+                postalAddress.Items[2] = city;
+                adxpcountry country = new adxpcountry();
+                country.Text = new string[] { parametersIni.GetKeyValue("TD1_3", "country") };
+                postalAddress.Items[3] = country;
+                person.addr = new AD[] { postalAddress };
+            }
+            PRPA_MT201302UV02Subject4 subject9 = new PRPA_MT201302UV02Subject4();
+            subject9.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation administrativeObservation9Consent = new PRPA_MT201302UV02AdministrativeObservation();
+            administrativeObservation9Consent.classCode = ActClassObservation.OBS;
+            administrativeObservation9Consent.moodCode = ActMood.EVN;
+            CD codeConsergeSubject9Consent = new CD();
+            codeConsergeSubject9Consent.code = "CONSENTEMENT_REACTIVATION_DMP";
+            codeConsergeSubject9Consent.codeSystem = "1.2.250.1.213.4.1.2.3";
+            codeConsergeSubject9Consent.displayName = "Consentement à la réactivation du DMP";
+            administrativeObservation9Consent.code = codeConsergeSubject9Consent;
+            BL subject9ConsentValue = new BL();
+            subject9ConsentValue.value = true;
+            subject9ConsentValue.valueSpecified = true;
+            administrativeObservation9Consent.value = subject9ConsentValue;
+            SXCM_TS[] consentEffectiveTime = new SXCM_TS[1];
+            SXCM_TS cet = new SXCM_TS();
+            cet.value = System.DateTime.Now.ToString(dmpDateFormatCDA);
+            consentEffectiveTime[0] = cet;
+            administrativeObservation9Consent.effectiveTime = consentEffectiveTime;
+            subject9.administrativeObservation = administrativeObservation9Consent;
+            patient.subjectOf = new PRPA_MT201302UV02Subject4[3];
+            patient.subjectOf[0] = subject9;
+
+            PRPA_MT201302UV02Subject4 subject9For91guidPrivaRex = new PRPA_MT201302UV02Subject4();
+            subject9For91guidPrivaRex.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation administrativeObservations9For91guidPrivaRex = new PRPA_MT201302UV02AdministrativeObservation();
+            administrativeObservations9For91guidPrivaRex.classCode = ActClassObservation.OBS;
+            administrativeObservations9For91guidPrivaRex.moodCode = ActMood.EVN;
+            CD codeConsergeSubject9AdminObsFor91guidPrivaRex = new CD();
+            codeConsergeSubject9AdminObsFor91guidPrivaRex.code = "OPPOSITION_BRIS_DE_GLACE";
+            codeConsergeSubject9AdminObsFor91guidPrivaRex.codeSystem = "1.2.250.1.213.4.1.2.3";
+            codeConsergeSubject9AdminObsFor91guidPrivaRex.displayName = "opposition au mode bris de glace";
+            administrativeObservations9For91guidPrivaRex.code = codeConsergeSubject9AdminObsFor91guidPrivaRex;
+            BL subject9AdminObsValueFor91guidPrivaRex = new BL();
+            subject9AdminObsValueFor91guidPrivaRex.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_BRIS_DE_GLACE").ToLower() == "true" ? true : false;
+            subject9AdminObsValueFor91guidPrivaRex.valueSpecified = true;
+            administrativeObservations9For91guidPrivaRex.value = subject9AdminObsValueFor91guidPrivaRex;
+            subject9For91guidPrivaRex.administrativeObservation = administrativeObservations9For91guidPrivaRex;
+            patient.subjectOf[1] = new PRPA_MT201302UV02Subject4();
+            patient.subjectOf[1] = subject9For91guidPrivaRex;
+
+            PRPA_MT201302UV02Subject4 subject9For45bdefcdPrivaRex = new PRPA_MT201302UV02Subject4();
+            subject9For45bdefcdPrivaRex.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation administrativeObservations9For45bdefcdPrivaRex = new PRPA_MT201302UV02AdministrativeObservation();
+            administrativeObservations9For45bdefcdPrivaRex.classCode = ActClassObservation.OBS;
+            administrativeObservations9For45bdefcdPrivaRex.moodCode = ActMood.EVN;
+            CD codeConsergeSubject98AdminObsFor45bdefcdPrivaRex = new CD();
+            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.code = "OPPOSITION_ACCES_URGENCE";
+            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.codeSystem = "1.2.250.1.213.4.1.2.3";
+            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.displayName = "opposition à l'accès au mode Urgence";
+            administrativeObservations9For45bdefcdPrivaRex.code = codeConsergeSubject98AdminObsFor45bdefcdPrivaRex;
+            BL subject9AdminObsValueFor45bdefcdPrivaRex = new BL();
+            subject9AdminObsValueFor45bdefcdPrivaRex.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_ACCES_URGENCE").ToLower() == "true" ? true : false;
+            subject9AdminObsValueFor45bdefcdPrivaRex.valueSpecified = true;
+            administrativeObservations9For45bdefcdPrivaRex.value = subject9AdminObsValueFor45bdefcdPrivaRex;
+            subject9For45bdefcdPrivaRex.administrativeObservation = administrativeObservations9For45bdefcdPrivaRex;
+            patient.subjectOf[2] = subject9For45bdefcdPrivaRex;
+
+            rQPatient.patient = patient;
+            rR.subject1 = rQPatient;
+            MFMI_MT700721UV01Author2 rAuthor = new MFMI_MT700721UV01Author2();
+            rAuthor.typeCode = ParticipationAuthorOriginator.AUT;
+            COCT_MT090003UV01AssignedEntity assignedEntity = new COCT_MT090003UV01AssignedEntity();
+            assignedEntity.classCode = RoleClassAssignedEntity.ASSIGNED;
+            II assignedEntityId = new II();
+            assignedEntityId.root = "1.2.250.1.71.4.2.1";
+            assignedEntityId.extension = _config.GetKeyValue("MEDECIN", "PSIdNat");
+            assignedEntity.id = new II[] { assignedEntityId };
+            CE code = new CE();
+            code.code = _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code");
+            code.displayName = _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName");
+            code.codeSystem = "1.2.250.1.213.1.1.4.5";
+            assignedEntity.code = code;
+            //assignedPerson
+            COCT_MT090003UV01Person person2 = new COCT_MT090003UV01Person();
+            person2.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            person2.classCode = EntityClassPerson.PSN;
+            PN name2 = new PN();
+            name2.Items = new ENXP[2];
+            enfamily family = new enfamily();
+            family.Text = new string[] { _config.GetKeyValue("MEDECIN", "family") };
+            name2.Items[0] = family;
+            engiven given2 = new engiven();
+            given2.Text = new string[] { _config.GetKeyValue("MEDECIN", "given") };
+            name2.Items[1] = given2;
+            person2.name = new EN[] { name2 };
+            // representedOrganization:
+            COCT_MT150003UV03Organization mOrganization = new COCT_MT150003UV03Organization();
+            mOrganization.classCode = EntityClassOrganization.ORG;
+            mOrganization.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            II organizationId = new II();
+            organizationId.root = "1.2.250.1.71.4.2.2";
+            organizationId.extension = _config.GetKeyValue("MEDECIN", "PSIdNat");
+            mOrganization.id = new II[] { organizationId };
+            ON organizationName = new ON();
+            organizationName.Text = new string[] { _config.GetKeyValue("STRUCTURE", "StructName") };
+            mOrganization.name = new ON[] { organizationName };
+            COCT_MT150003UV03ContactParty contactParty = new COCT_MT150003UV03ContactParty();
+            contactParty.classCode = RoleClassContact.CON;
+            contactParty.contactPerson = null;
+            mOrganization.contactParty = new COCT_MT150003UV03ContactParty[] { contactParty };
+            assignedEntity.representedOrganization = mOrganization;
+
+            assignedEntity.Item = person2;
+            rAuthor.assignedEntity = assignedEntity;
+            rR.author = rAuthor;
+            rQSubject1.registrationRequest = rR;
+            controlActProcess.subject = rQSubject1;
+            newMsg.controlActProcess = controlActProcess;
+            #endregion
+
+            PRPA_IN201314UV02_ResponseType _ResponseType = null;
+            try
+            {
+                #region CALL
+                if (async)
+                {
+                    gdpService.PatientRevise_PRPA_IN201314UV02Completed += new GynDMP.PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpSavePatientDone);
+                    gdpService.PatientRevise_PRPA_IN201314UV02Async(newMsg);
+                }
+                else
+                {
+                    _ResponseType = gdpService.PatientRevise_PRPA_IN201314UV02(newMsg);
+                }
+                #endregion
+            }
+            catch (Exception ex)
+            {
+                dmpResponseMessage = ex.Message;
+                return false;
+            }
+
+            if (async)
+            {
+                return true;
+            }
+            else
+            {
+                dmpSavePatientDone(null, new PatientRevise_PRPA_IN201314UV02CompletedEventArgs(new object[] { _ResponseType }, null, false, null));
+                return dmpResponseResult;
+            }
+        }
+
+        #endregion
+    }
+}
