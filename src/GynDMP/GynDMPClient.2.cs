@@ -7,11 +7,8 @@ using System.Net.NetworkInformation;
 using System.Security.Cryptography.X509Certificates;
 using GynDMP.PatientsService;
 using Microsoft.Web.Services3;
-using Microsoft.Web.Services3.Addressing;
 
-using MIROZA.DMP;
 using lantavo;
-using lib;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 
@@ -99,7 +96,7 @@ namespace GynDMP
                             }
                             else if (curTEL.value.StartsWith("mailto:"))
                             {
-                                dmpResponsePreFormatedData += ("telecomMail=" + curTEL.value + "\r\n");
+                                dmpResponsePreFormatedData += ("telecomMailto=" + curTEL.value + "\r\n");
                             }
                             telecomCnt++;
                         }

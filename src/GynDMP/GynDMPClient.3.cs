@@ -8,22 +8,17 @@ using System.Web.Services.Protocols;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Text;
-using Microsoft.Web.Services3.Design;
 using System.Security.Cryptography.Xml;
 using GynDMP.Pkcs11;
 using GynDMP.Pkcs12;
 using GynDMP.DocumentRepositoryService;
 using GynDMP.RegistryService;
-using GynDMP.IdentificationService;
 using System.Net;
 using Microsoft.Web.Services3;
 using System.Resources;
 using System.Security.Cryptography.Pkcs;
 using System.Runtime.InteropServices;
 using System.ServiceProcess;
-using iTextSharp.text.pdf;
-using iTextSharp.text;
-using Microsoft.Web.Services3.Addressing;
 using System.Xml.Schema;
 using System.Security.Principal;
 using Microsoft.Win32;
@@ -122,10 +117,10 @@ namespace GynDMP
             // Génération de l'OID identifiant de document
             // -------------------------------------------
             if (IniFileDMP_Request.GetKeyValue(dmpTransaction, "action")=="replace" && IniFileDMP_Request.GetKeyValue(dmpTransaction, "uniqueId").Length > 0 && IniFileDMP_Request.GetKeyValue(dmpTransaction, "replaceuniqueid").Length > 0)
-                TD2_1_documentOID = "2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + "." + IniFileDMP_Request.GetKeyValue(dmpTransaction, "uniqueId") + "." + DateTime.Now.ToString("yyyyMMddHHmmss");
+                TD2_1_documentOID = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID + "." + IniFileDMP_Request.GetKeyValue(dmpTransaction, "uniqueId") + "." + DateTime.Now.ToString("yyyyMMddHHmmss");
             else
             {
-                TD2_1_documentOID = "2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + ".";
+                TD2_1_documentOID = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID + ".";
                 if (IniFileDMP_Request.GetKeyValue(dmpTransaction, "uniqueId").Length>0)
                     TD2_1_documentOID += IniFileDMP_Request.GetKeyValue(dmpTransaction, "uniqueId");
                 else
@@ -134,11 +129,11 @@ namespace GynDMP
 
             // Valeur uniqueId du submissionSet
             // --------------------------
-            string submissionSet_uniqueId = "2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + ".3." + new ScottGarland.BigInteger(Guid.NewGuid().ToByteArray()).ToString();
+            string submissionSet_uniqueId = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID + ".3." + new ScottGarland.BigInteger(Guid.NewGuid().ToByteArray()).ToString();
 
             // Valeur OID BDM de la signature
             // ------------------------------
-            string Signature_uniqueId = "2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + ".4." + new ScottGarland.BigInteger(Guid.NewGuid().ToByteArray()).ToString();
+            string Signature_uniqueId = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID + ".4." + new ScottGarland.BigInteger(Guid.NewGuid().ToByteArray()).ToString();
 
             // valeur SourcePatientId dans submissionSet et Document
             // ------------------------------
@@ -256,7 +251,7 @@ namespace GynDMP
 
             identifierList.Clear();
             identifierList.Add(createExternalIdentifier("ei22", "urn:uuid:6b5aea1a-874d-4603-a4bc-96a0a7b38446", "SubmissionSet01", submissionSet_patientId, "XDSSubmissionSet.patientId"));
-            identifierList.Add(createExternalIdentifier("ei23", "urn:uuid:554ac39e-e3fe-47fe-b233-965d2a147832", "SubmissionSet01", "2.25." + LPS_MeltatoOID + "." + LPS_SiteOID, "XDSSubmissionSet.sourceId"));
+            identifierList.Add(createExternalIdentifier("ei23", "urn:uuid:554ac39e-e3fe-47fe-b233-965d2a147832", "SubmissionSet01", "2.25." + LPS_GynelogOID + "." + LPS_SiteOID, "XDSSubmissionSet.sourceId"));
             identifierList.Add(createExternalIdentifier("ei24", "urn:uuid:96fdda7c-d067-4183-912e-bf5ee74998a8", "SubmissionSet01", submissionSet_uniqueId, "XDSSubmissionSet.uniqueId"));
 
             slotList.Clear();
@@ -279,16 +274,16 @@ namespace GynDMP
             slotList.Add(createSlot("legalAuthenticator", psId));
             slotList.Add(createSlot("serviceStartTime", creationDateTime.ToUniversalTime().ToString("yyyyMMddHHmmss")));
             slotList.Add(createSlot("serviceStopTime", creationDateTime.ToUniversalTime().ToString("yyyyMMddHHmmss")));
-            slotList.Add(createSlot("sourcePatientId", string.Format("{0}^^^&2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + "&ISO^PI", IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId"))));
+            slotList.Add(createSlot("sourcePatientId", string.Format("{0}^^^&2.25." + LPS_GynelogOID + "." + LPS_SiteOID + "&ISO^PI", IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId"))));
             slotList.Add(createSlot("sourcePatientInfo", string.Format("PID-5|{0}^{1}^^^^^L", IniFileDMP_Request.GetKeyValue(dmpTransaction, "familySP"), IniFileDMP_Request.GetKeyValue(dmpTransaction, "given")), string.Format("PID-7|{0}", IniFileDMP_Request.GetKeyValue(dmpTransaction, "birthTime")), string.Format("PID-8|{0}", IniFileDMP_Request.GetKeyValue(dmpTransaction, "administrativeGenderCode"))));
 
             cda_extrinsic.Slot = slotList.ToArray();
             classifList.Clear();
 
             slotList.Clear();
+            slotList.Add(createSlot("authorInstitution", _config.GetKeyValue("STRUCTURE", "StructName") + "^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^" + _config.GetKeyValue("STRUCTURE", "StructIdNat")));
             slotList.Add(createSlot("authorPerson", psId));
             slotList.Add(createSlot("authorSpecialty", _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code") + "^" + _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName") + "^1.2.250.1.213.1.1.4.5"));
-            slotList.Add(createSlot("authorInstitution", _config.GetKeyValue("STRUCTURE", "StructName") + "^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^" + _config.GetKeyValue("STRUCTURE", "StructIdNat")));
             classifList.Add(createClassification("urn:uuid:93606bcf-9494-43ec-9b4e-a7748d1a838d", "Document01", "cla58", string.Empty, slotList.ToArray(), null));
             ClassificationType classification12 = createClassification("urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a", "Document01", "cla59", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "classDisplayName"));
             classifList.Add(classification12);
@@ -441,7 +436,7 @@ namespace GynDMP
                 "   <recordTarget>" +
                 "		<patientRole>" +
                 "			<id extension=\"{0}\" root=\"1.2.250.1.213.1.4.2\"/>" +
-                "			<id extension=\"" + IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId") + "\" root=\"2.25." + LPS_MeltatoOID + "." + LPS_SiteOID + "\"/>" +
+                "			<id extension=\"" + IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId") + "\" root=\"2.25." + LPS_GynelogOID + "." + LPS_SiteOID + "\"/>" +
                 "			<addr nullFlavor=\"NASK\"/>" +
                 "			<telecom nullFlavor=\"NASK\"/>" +
                 "			<patient>" +

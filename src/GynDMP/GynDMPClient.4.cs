@@ -7,7 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Xml.Linq;
 using Microsoft.Web.Services3;
-using Microsoft.Web.Services3.Security.Tokens;
 using System.Windows.Forms;
 using System.Web;
 
@@ -280,7 +279,7 @@ namespace GynDMP
                     var query = from item in xdmp.Descendants(rim + "Slot") // look for elements with attribute
                                 where item.Attribute("name").Value == "serviceStartTime"
                                 select item;
-                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value.ToString())).ThenBy(item => item.Descendants(rim + "Name").FirstOrDefault().Attribute("value").Value.ToString());
+                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value.ToString())).ThenBy(item => item.Parent.Descendants(rim + "LocalizedString").FirstOrDefault().Attribute("value").Value.ToString());
                     dmpResponsePreFormatedData = string.Empty;
                     foreach (var item in orderedQuery)
                     {

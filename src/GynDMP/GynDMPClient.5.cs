@@ -3,17 +3,9 @@ using System.IO;
 using System.Text;
 using GynDMP.DocumentRepositoryService;
 using GynDMP.DocumentRegistryService;
-using GynDMP.HealthcareProviderDirectoryService;
-using GynDMP.PatientDemographicsService;
-using GynDMP.PatientPreferencesService;
-using GynDMP.PatientConsentsService;
-using GynDMP.EmergencyAccessService;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.Net;
-using GynDMP.Messages;
-using GynDMP.RevocationService;
-using GynDMP.QueryRegistryService;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 

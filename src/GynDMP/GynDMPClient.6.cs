@@ -8,14 +8,10 @@ using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 using System.Security.AccessControl;
 using System.Web;
 using Microsoft.Web.Services3;
-using LibDocumentMDS;
 
-using iTextSharp.text.pdf.security;
 using System.Net;
 
 
@@ -269,9 +265,9 @@ namespace GynDMP
                 authorClassification.id = "cla58";
                 authorClassification.nodeRepresentation = string.Empty;
                 slots = new List<DocumentRegistryService.SlotType1>();
+                slots.Add(createRegistrySlot("authorInstitution", cmi.GetKeyValue("TD3_3", "authorInstitution1")));
                 slots.Add(createRegistrySlot("authorPerson", cmi.GetKeyValue("TD3_3", "authorPerson1")));
                 slots.Add(createRegistrySlot("authorSpecialty", cmi.GetKeyValue("TD3_3", "authorSpecialty1")));
-                slots.Add(createRegistrySlot("authorInstitution", cmi.GetKeyValue("TD3_3", "authorInstitution1")));
                 if (cmi.GetKeyValue("TD3_3", "authorRole1").Length>0)
                 {
                     slots.Add(createRegistrySlot("authorRole", cmi.GetKeyValue("TD3_3", "authorRole1")));

@@ -396,6 +396,8 @@ namespace lantavo
             while ((position1 = upperString.IndexOf(upperPattern,
                                               position0)) != -1)
             {
+                for (int i = position0; i < position1; ++i)
+                    chars[count++] = original[i];
                 for (int i = 0; i < replacement.Length; ++i)
                     chars[count++] = replacement[i];
                 position0 = position1 + pattern.Length;
