@@ -20,7 +20,7 @@ namespace GynDMP.Tests
         private static string Patient(string section)
         {
             return "[" + section + "]\r\nprefix=MME\r\nfamilyBR=DURAND\r\nfamilySP=MARTIN\r\ngiven=SOPHIE\r\n"
-                + "telecomHP=tel:+33140000000\r\ntelecomMC=tel:+33600000000\r\nadministrativeGenderCode=F\r\nbirthTime=19800415\r\n"
+                + "telecomHP=tel:+33140000000\r\ntelecomMC=tel:+33600000000\r\ntelecomMailto=mailto:sophie.durand@example.fr\r\nadministrativeGenderCode=F\r\nbirthTime=19800415\r\n"
                 + "streetAddressLine=3 rue des Lilas\r\npostalCode=75011\r\ncity=PARIS\r\ncountry=FRANCE\r\n"
                 + "OPPOSITION_BRIS_DE_GLACE=true\r\nOPPOSITION_ACCES_URGENCE=false\r\n";
         }
@@ -75,7 +75,7 @@ namespace GynDMP.Tests
             CMemIni sent = Ini(Patient("TD1_3"));
             CMemIni read = Ini(client.dmpResponsePreFormatedData);
             Assert.Equal(insc, read.GetKeyValue("TD1_3", "insc"));
-            foreach (string key in new[] { "prefix", "familyBR", "familySP", "given", "telecomHP", "telecomMC", "administrativeGenderCode",
+            foreach (string key in new[] { "prefix", "familyBR", "familySP", "given", "telecomHP", "telecomMC", "telecomMailto", "administrativeGenderCode",
                 "birthTime", "streetAddressLine", "postalCode", "city", "country" })
                 Assert.Equal(sent.GetKeyValue("TD1_3", key), read.GetKeyValue("TD1_3", key));
             Assert.Equal("True", read.GetKeyValue("TD1_3", "OPPOSITION_BRIS_DE_GLACE"));
