@@ -249,32 +249,9 @@ namespace GynDMP
 			oRequest.processingModeCode = new PatientsService.CS() { code = "T" };
 			oRequest.acceptAckCode = new PatientsService.CS() { code = "AL" };
 
-			oRequest.receiver = new PatientsService.MCCI_MT000100UV01Receiver[] {
-				new PatientsService.MCCI_MT000100UV01Receiver()
-				{
-					typeCode = PatientsService.CommunicationFunctionType.RCV,
-					device = new PatientsService.MCCI_MT000100UV01Device()
-					{
-						classCode = PatientsService.EntityClassDevice.DEV,
-						determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
-						id = new PatientsService.II[] { new PatientsService.II() { root = "1.2.250.1.213.4.1.1.1" } },
-						softwareName = new PatientsService.SC() { Text = new string[] { "DMP" } }
-					}
-				}
-			};
+			oRequest.receiver = hl7Receiver();
 
-			oRequest.sender = new PatientsService.MCCI_MT000100UV01Sender()
-			{
-				typeCode = PatientsService.CommunicationFunctionType.SND,
-				device = new PatientsService.MCCI_MT000100UV01Device()
-				{
-					classCode = PatientsService.EntityClassDevice.DEV,
-					determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
-					id = new PatientsService.II[] { new PatientsService.II() { root = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID } },
-					softwareName = new PatientsService.SC() { Text = new string[] { LPS_Nom } },
-					manufacturerModelName = new PatientsService.SC() { Text = new string[] { LPS_Editeur } }
-				}
-			};
+			oRequest.sender = hl7Sender();
 
 			oRequest.controlActProcess = new PatientsService.PRPA_IN201314UV02MFMI_MT700721UV01ControlActProcess()
 			{
@@ -467,32 +444,9 @@ namespace GynDMP
 			oRequest.processingModeCode = new PatientsService.CS() { code = "T" };
 			oRequest.acceptAckCode = new PatientsService.CS() { code = "AL" };
 
-			oRequest.receiver = new PatientsService.MCCI_MT000100UV01Receiver[] {
-				new PatientsService.MCCI_MT000100UV01Receiver()
-				{
-					typeCode = PatientsService.CommunicationFunctionType.RCV,
-					device = new PatientsService.MCCI_MT000100UV01Device()
-					{
-						classCode = PatientsService.EntityClassDevice.DEV,
-						determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
-						id = new PatientsService.II[] { new PatientsService.II() { root = "1.2.250.1.213.4.1.1.1" } },
-						softwareName = new PatientsService.SC() { Text = new string[] { "DMP" } }
-					}
-				}
-			};
+			oRequest.receiver = hl7Receiver();
 
-			oRequest.sender = new PatientsService.MCCI_MT000100UV01Sender()
-			{
-				typeCode = PatientsService.CommunicationFunctionType.SND,
-				device = new PatientsService.MCCI_MT000100UV01Device()
-				{
-					classCode = PatientsService.EntityClassDevice.DEV,
-					determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
-					id = new PatientsService.II[] { new PatientsService.II() { root = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID } },
-					softwareName = new PatientsService.SC() { Text = new string[] { LPS_Nom } },
-					manufacturerModelName = new PatientsService.SC() { Text = new string[] { LPS_Editeur } }
-				}
-			};
+			oRequest.sender = hl7Sender();
 
 			oRequest.controlActProcess = new PatientsService.PRPA_IN201307UV02QUQI_MT021001UV01ControlActProcess()
 			{
@@ -621,6 +575,40 @@ namespace GynDMP
 			}
 			if (OnAsyncEndOfProcess != null)
 				OnAsyncEndOfProcess(this, null);
+		}
+		/// <summary>Destinataire HL7 des requêtes du service patients : le DMP</summary>
+		private PatientsService.MCCI_MT000100UV01Receiver[] hl7Receiver()
+		{
+			return new PatientsService.MCCI_MT000100UV01Receiver[] {
+				new PatientsService.MCCI_MT000100UV01Receiver()
+				{
+					typeCode = PatientsService.CommunicationFunctionType.RCV,
+					device = new PatientsService.MCCI_MT000100UV01Device()
+					{
+						classCode = PatientsService.EntityClassDevice.DEV,
+						determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
+						id = new PatientsService.II[] { new PatientsService.II() { root = "1.2.250.1.213.4.1.1.1" } },
+						softwareName = new PatientsService.SC() { Text = new string[] { "DMP" } }
+					}
+				}
+			};
+		}
+
+		/// <summary>Émetteur HL7 des requêtes du service patients : le logiciel (LPS)</summary>
+		private PatientsService.MCCI_MT000100UV01Sender hl7Sender()
+		{
+			return new PatientsService.MCCI_MT000100UV01Sender()
+			{
+				typeCode = PatientsService.CommunicationFunctionType.SND,
+				device = new PatientsService.MCCI_MT000100UV01Device()
+				{
+					classCode = PatientsService.EntityClassDevice.DEV,
+					determinerCode = PatientsService.EntityDeterminerSpecific.INSTANCE,
+					id = new PatientsService.II[] { new PatientsService.II() { root = "2.25." + LPS_GynelogOID + "." + LPS_SiteOID } },
+					softwareName = new PatientsService.SC() { Text = new string[] { LPS_Nom } },
+					manufacturerModelName = new PatientsService.SC() { Text = new string[] { LPS_Editeur } }
+				}
+			};
 		}
 		#endregion
 
