@@ -159,7 +159,8 @@ namespace DmpServer
 					stored.Telecom.Select(t => new XElement(V3 + "telecom", t.Qualifier == null ? null : new XAttribute("use", t.Qualifier), new XAttribute("value", t.Text))),
 					stored.Gender == null ? null : new XElement(V3 + "administrativeGenderCode", new XAttribute("code", stored.Gender), new XAttribute("codeSystem", stored.GenderSystem)),
 					stored.BirthTime == null ? null : new XElement(V3 + "birthTime", new XAttribute("value", stored.BirthTime)),
-					stored.Addr.Count == 0 ? null : new XElement(V3 + "addr", stored.Addr.Select(p => new XElement(V3 + p.Kind, p.Text)))),
+					new XElement(V3 + "addr", stored.Addr.Count > 0 ? stored.Addr.Select(p => new XElement(V3 + p.Kind, p.Text))
+						: new[] { "streetAddressLine", "postalCode", "city", "country" }.Select(kind => new XElement(V3 + kind, string.Empty)))),
 				stored.Observations.Select(o => new XElement(V3 + "subjectOf", new XAttribute("typeCode", "SBJ"),
 					new XElement(V3 + "administrativeObservation", new XAttribute("classCode", "OBS"), new XAttribute("moodCode", "EVN"),
 						new XElement(V3 + "code", new XAttribute("code", o.Code),
