@@ -454,6 +454,8 @@ namespace GynDMP
                 #region CALL
                 if (async)
                 {
+                    gdpService.PatientRevise_PRPA_IN201314UV02Completed -= new GynDMP.PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpReactivationDone);
+                    gdpService.PatientRevise_PRPA_IN201314UV02Completed -= new GynDMP.PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpSavePatientDone);
                     gdpService.PatientRevise_PRPA_IN201314UV02Completed += new GynDMP.PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpSavePatientDone);
                     gdpService.PatientRevise_PRPA_IN201314UV02Async(newMsg);
                 }

@@ -713,6 +713,7 @@ namespace GynDMP
             {
                 if (async)
                 {
+                    documentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompleted -= new GynDMP.DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventHandler(dmpSendDocDone);
                     documentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompleted += new GynDMP.DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventHandler(dmpSendDocDone);
                     documentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbAsync(docRequestType);
                 }

@@ -368,6 +368,8 @@ namespace GynDMP
             {
                 if (async)
                 {
+                    gdpService.PatientRevise_PRPA_IN201314UV02Completed -= new PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpReactivationDone);
+                    gdpService.PatientRevise_PRPA_IN201314UV02Completed -= new PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpSavePatientDone);
                     gdpService.PatientRevise_PRPA_IN201314UV02Completed += new PatientsService.PatientRevise_PRPA_IN201314UV02CompletedEventHandler(dmpReactivationDone);
                     gdpService.PatientRevise_PRPA_IN201314UV02Async(oRequest);
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using lantavo;
@@ -84,6 +85,14 @@ namespace GynDMP.Tests
             Assert.False(client.dmpLoadPatient(DmpFixture.NewInsc(), false));
             Assert.Equal("5002", client.dmpResponseCode);
             Assert.Equal("Patient non trouvé", client.dmpResponseMessage);
+
+            string withoutAddress = DmpFixture.NewInsc();
+            Assert.True(client.dmpCreate(withoutAddress, "[TD1_1]\r\nfamilyBR=NGUYEN\r\ngiven=MAI\r\ntelecomMailto=mailto:mai@example.org\r\nadministrativeGenderCode=F\r\nbirthTime=19910207\r\n"
+                + "OPPOSITION_BRIS_DE_GLACE=false\r\nOPPOSITION_ACCES_URGENCE=true\r\n", false), client.dmpResponseMessage);
+            Assert.True(client.dmpLoadPatient(withoutAddress, false), client.dmpResponseMessage);
+            read = Ini(client.dmpResponsePreFormatedData);
+            Assert.Equal("False", read.GetKeyValue("TD1_3", "OPPOSITION_BRIS_DE_GLACE"));
+            Assert.Equal("True", read.GetKeyValue("TD1_3", "OPPOSITION_ACCES_URGENCE"));
         }
 
         [Fact]
@@ -115,6 +124,28 @@ namespace GynDMP.Tests
             Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(30000)));
             Assert.True(done.Task.Result, client.dmpResponseMessage);
             Assert.Equal("CREA_RD", client.dmpResponseCode);
+        }
+
+        [Fact]
+        public async Task Reactivation_ThenSave_Async_OnOneClient_EndOnceEach()
+        {
+            string insc = DmpFixture.NewInsc();
+            GynDMPClient client = Created(insc);
+            Assert.True(client.dmpLoadPatient(insc, false), client.dmpResponseMessage);
+            string changed = client.dmpResponsePreFormatedData.Replace("city=PARIS", "city=LYON");
+            List<string> ends = new List<string>();
+            TaskCompletionSource<bool> reactivated = new TaskCompletionSource<bool>(), saved = new TaskCompletionSource<bool>();
+            client.OnAsyncEndOfProcess += (sender, e) =>
+            {
+                ends.Add(client.dmpResponseCode + " " + client.dmpResponseResult);
+                (ends.Count == 1 ? reactivated : saved).TrySetResult(true);
+            };
+
+            Assert.True(client.dmpReactivation(insc, "[TD1_2]\r\nfamilyBR=DURAND\r\ngiven=SOPHIE\r\n", true));
+            Assert.Same(reactivated.Task, await Task.WhenAny(reactivated.Task, Task.Delay(30000)));
+            Assert.True(client.dmpSavePatient(insc, changed, true));
+            Assert.Same(saved.Task, await Task.WhenAny(saved.Task, Task.Delay(30000)));
+            Assert.Equal(new[] { "REAC True", "MODIF_DATA True" }, ends);
         }
 
         [Fact]
