@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Web.Services.Protocols;
 using System.Xml;
 using System.Xml.Linq;
@@ -17,7 +15,7 @@ namespace GynDMP
 
 	/// <summary>
 	/// Extension SOAP des services DMP : insère l'en-tête préparé par headerGenerate, trace les échanges,
-	/// garde la réponse brute dans dmpResponseXML et rend l'enveloppe d'une réponse MTOM au désérialiseur.
+	/// garde la réponse brute dans dmpResponseXML et rend la partie racine d'une réponse MTOM au désérialiseur.
 	/// </summary>
 	public class TraceExtension : SoapExtension
 	{
@@ -99,42 +97,14 @@ namespace GynDMP
 			newStream.Position = 0;
 		}
 
-		/// <summary>
-		/// Enveloppe SOAP d'un paquet MTOM (multipart/related) : la partie racine où chaque xop:Include
-		/// est remplacé par le base64 de la partie qu'il désigne.
-		/// </summary>
+		/// <summary>Enveloppe SOAP d'un paquet MTOM (multipart/related) : sa partie racine.</summary>
 		private static byte[] MtomEnvelope(byte[] package)
 		{
 			Encoding latin1 = Encoding.GetEncoding("ISO-8859-1");
 			string text = latin1.GetString(package);
 			string boundary = text.TrimStart().Split(new[] { "\r\n" }, 2, StringSplitOptions.None)[0];
-			string[] parts = text.Split(new[] { boundary }, StringSplitOptions.None);
-
-			XDocument root = null;
-			var contents = new System.Collections.Generic.Dictionary<string, string>();
-			foreach (string part in parts)
-			{
-				int bodyStart = part.IndexOf("\r\n\r\n");
-				if (bodyStart < 0)
-					continue;
-				string headers = part.Substring(0, bodyStart);
-				string body = part.Substring(bodyStart + 4);
-				if (body.EndsWith("\r\n"))
-					body = body.Substring(0, body.Length - 2);
-				Match id = Regex.Match(headers, @"Content-ID:\s*<?([^>\r\n]+)>?", RegexOptions.IgnoreCase);
-				if (root == null)
-					root = XDocument.Parse(Encoding.UTF8.GetString(latin1.GetBytes(body)));
-				else if (id.Success)
-					contents[id.Groups[1].Value] = Convert.ToBase64String(latin1.GetBytes(body));
-			}
-
-			XNamespace xop = "http://www.w3.org/2004/08/xop/include";
-			foreach (XElement include in root.Descendants(xop + "Include").ToList())
-			{
-				string cid = Uri.UnescapeDataString(include.Attribute("href").Value.Substring(4));
-				include.ReplaceWith(new XText(contents[cid]));
-			}
-			return new UTF8Encoding(false).GetBytes(root.ToString(SaveOptions.DisableFormatting));
+			string root = text.Split(new[] { boundary }, StringSplitOptions.None)[1];
+			return latin1.GetBytes(root.Substring(root.IndexOf("\r\n\r\n") + 4));
 		}
 	}
 

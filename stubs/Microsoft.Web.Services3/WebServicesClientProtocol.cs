@@ -49,7 +49,6 @@ namespace Microsoft.Web.Services3
             public override long ContentLength { get { return inner.ContentLength; } set { } }
             public override WebHeaderCollection Headers { get { return headers; } }
             public override System.Uri ResponseUri { get { return inner.ResponseUri; } }
-            public HttpStatusCode StatusCode { get { return inner.StatusCode; } }
             public override System.IO.Stream GetResponseStream() { return inner.GetResponseStream(); }
             public override void Close() { inner.Close(); }
         }

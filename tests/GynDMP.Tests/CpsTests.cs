@@ -13,20 +13,25 @@ namespace GynDMP.Tests
     /// SOFTHSM2_CONF and LD_LIBRARY_PATH (the folder of libcps3_pkcs11_lux.so).
     /// </summary>
     [Collection("dmp")]
-    public class CpsTests
+    public class CpsTests : IDisposable
     {
         private readonly DmpFixture dmp;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "GynDMP.Tests." + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 
         public CpsTests(DmpFixture dmp)
         {
             this.dmp = dmp;
         }
 
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
         [Fact]
         public void SendDoc_WithCps_IsSignedOnTheCard()
         {
             string insc = DmpFixture.NewInsc();
-            string folder = Path.Combine(Path.GetTempPath(), "GynDMP.Tests." + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(folder);
             GynDMPClient client = dmp.NewClient(true);
             client.userId = "810002345678";

@@ -73,17 +73,6 @@ namespace GynDMP.Tests
         }
 
         [Fact]
-        public void SendDoc_Text_IsRegisteredUnderItsUniqueId()
-        {
-            string oid = SendText("Consultation");
-            Assert.Equal("urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:Success", client.dmpResponseCode);
-            Assert.StartsWith("2.25.1234567.1.0.", oid);
-
-            Assert.True(client.dmpSearchDocs(insc, "[TD3_1]\r\nQueryName=FindDocuments\r\nXDSDocumentEntry.uniqueId=" + oid + "\r\n", false));
-            Assert.Equal("1", Ini(client.dmpResponsePreFormatedData).GetKeyValue("TD3_1", "count"));
-        }
-
-        [Fact]
         public void SendDoc_Pdf_IsConvertedToPdfA1()
         {
             // dmpSendDoc looks for AppDomain.CurrentDomain.BaseDirectory + "gs", the folder the build makes beside the binaries;
@@ -114,9 +103,14 @@ namespace GynDMP.Tests
         }
 
         [Fact]
-        public void SearchDocs_FindDocuments_GivesTheSentMetadata()
+        public void SendDoc_Text_IsFoundUnderItsUniqueId_WithTheSentMetadata()
         {
             string oid = SendText("Consultation");
+            Assert.Equal("urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:Success", client.dmpResponseCode);
+            Assert.StartsWith("2.25.1234567.1.0.", oid);
+            Assert.True(client.dmpSearchDocs(insc, "[TD3_1]\r\nQueryName=FindDocuments\r\nXDSDocumentEntry.uniqueId=" + oid + "\r\n", false));
+            Assert.Equal("1", Ini(client.dmpResponsePreFormatedData).GetKeyValue("TD3_1", "count"));
+
             string answer = Find();
             Assert.Equal("2", Ini(answer).GetKeyValue("TD3_1", "count"));   // the document and its signature
             CMemIni doc = Ini(Section(answer, oid, "doc"));
@@ -139,7 +133,7 @@ namespace GynDMP.Tests
         {
             string oid = SendText("Consultation");
             Assert.True(client.dmpSearchDocs(insc, "[TD3_1]\r\nQueryName=FindSubmissionSets\r\n", false), client.dmpResponseMessage);
-            Assert.Contains("AdhocQueryResponse", client.dmpResponseXML);
+            Assert.Equal("urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:Success", client.dmpResponseCode);
             Assert.Equal("2", Ini(client.dmpResponsePreFormatedData).GetKeyValue("TD3_1", "count"));
             Assert.Equal("Consultation", Ini(Section(client.dmpResponsePreFormatedData, oid, "doc")).GetKeyValue("doc", "Name"));
         }

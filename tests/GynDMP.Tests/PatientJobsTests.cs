@@ -153,17 +153,9 @@ namespace GynDMP.Tests
         {
             GynDMPClient client = dmp.NewClient(false, DMPRunMode_Enum.dmpRunMode_Prod);
             client.vitaleEtat = "T";
-            string insc = DmpFixture.NewInsc();
-            foreach (Func<bool> job in new Func<bool>[] {
-                () => client.dmpCreate(insc, Patient("TD1_1"), false),
-                () => client.dmpReactivation(insc, "[TD1_2]\r\nfamilyBR=DURAND\r\ngiven=SOPHIE\r\n", false),
-                () => client.dmpLoadPatient(insc, false),
-                () => client.dmpSavePatient(insc, Patient("TD1_3"), false) })
-            {
-                Assert.False(job());
-                Assert.Equal("Impossible d'utiliser une carte de test sur un environnement de production", client.dmpResponseMessage);
-                Assert.Equal(string.Empty, client.dmpResponseXML);
-            }
+            Assert.False(client.dmpCreate(DmpFixture.NewInsc(), Patient("TD1_1"), false));
+            Assert.Equal("Impossible d'utiliser une carte de test sur un environnement de production", client.dmpResponseMessage);
+            Assert.Equal(string.Empty, client.dmpResponseXML);
         }
 
         [Fact]

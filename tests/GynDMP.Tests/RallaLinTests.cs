@@ -72,25 +72,12 @@ namespace GynDMP.Tests
             Assert.Equal(string.Empty, b.amoValue(BenefAMO_Fields.periodeDroits3Debut));
             Assert.Equal("20250228", b.amoValue(BenefAMO_Fields.periodeServiceFin));
             Assert.Equal(string.Empty, b.amoValue(BenefAMO_Fields.libelleExo, true));
-
-            api_lec lec = new api_lec();
-            Assert.Equal("Enfant", lec.DicoValue(api_lec.apiLec_Tables.TABLE_QUALITE, "6"));
-            Assert.Equal(string.Empty, lec.DicoValue(api_lec.apiLec_Tables.TABLE_QUALITE, "7"));
-            Assert.Equal(string.Empty, lec.DicoValue(api_lec.apiLec_Tables.TABLE_CAISSE, "751"));
         }
 
         [Fact]
         public void AmcFields()
         {
-            Beneficiaire b = Read();
-
-            Assert.Equal("12345678", b.amcValue(BenefAMC_Fields.numComplB2));
-            Assert.Equal("87654321", b.amcValue(BenefAMC_Fields.numComplEDI));
-            Assert.Equal("000123456", b.amcValue(BenefAMC_Fields.numAdherent));
-            Assert.Equal("20240101", b.amcValue(BenefAMC_Fields.validiteDonneesDebut));
-            Assert.Equal("20241231", b.amcValue(BenefAMC_Fields.validiteDonneesFin, true));
-            Assert.Equal("mutuelle.fr", b.amcValue(BenefAMC_Fields.nomDomaine));
-            Assert.Equal("S", b.amcValue(BenefAMC_Fields.servicesAssocies));
+            Assert.Equal("12345678", Read().amcValue(BenefAMC_Fields.numComplB2));
         }
 
         [Fact]

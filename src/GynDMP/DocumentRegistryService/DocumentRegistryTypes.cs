@@ -1,4 +1,3 @@
-// ebRIM 3.0, ebRS 3.0, LCM 3.0 and query 3.0 types of the registry (IHE XDS.b stored query, update document set).
 namespace GynDMP.DocumentRegistryService {
     using System;
     using System.CodeDom.Compiler;
@@ -131,7 +130,6 @@ namespace GynDMP.DocumentRegistryService {
     [XmlInclude(typeof(ExtrinsicObjectType))]
     [XmlInclude(typeof(RegistryPackageType))]
     [XmlInclude(typeof(AssociationType1))]
-    [XmlInclude(typeof(ObjectRefType))]
     [XmlInclude(typeof(AdhocQueryType))]
     [XmlType(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
     [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
@@ -179,8 +177,6 @@ namespace GynDMP.DocumentRegistryService {
         
         private InternationalStringType descriptionField;
         
-        private VersionInfoType versionInfoField;
-        
         private ClassificationType[] classificationField;
         
         private ExternalIdentifierType[] externalIdentifierField;
@@ -188,8 +184,6 @@ namespace GynDMP.DocumentRegistryService {
         private string lidField;
         
         private string objectTypeField;
-        
-        private string statusField;
         
         public InternationalStringType Name {
             get {
@@ -206,15 +200,6 @@ namespace GynDMP.DocumentRegistryService {
             }
             set {
                 this.descriptionField = value;
-            }
-        }
-        
-        public VersionInfoType VersionInfo {
-            get {
-                return this.versionInfoField;
-            }
-            set {
-                this.versionInfoField = value;
             }
         }
         
@@ -255,36 +240,6 @@ namespace GynDMP.DocumentRegistryService {
             }
             set {
                 this.objectTypeField = value;
-            }
-        }
-        
-        [XmlAttribute()]
-        public string status {
-            get {
-                return this.statusField;
-            }
-            set {
-                this.statusField = value;
-            }
-        }
-    }
-
-    [Serializable()]
-    [DebuggerStepThrough()]
-    [DesignerCategory("code")]
-    [XmlType(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
-    [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
-    public class VersionInfoType {
-        
-        private string versionNameField;
-        
-        [XmlAttribute()]
-        public string versionName {
-            get {
-                return this.versionNameField;
-            }
-            set {
-                this.versionNameField = value;
             }
         }
     }
@@ -466,14 +421,6 @@ namespace GynDMP.DocumentRegistryService {
     [DesignerCategory("code")]
     [XmlType(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
     [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
-    public class ObjectRefType : IdentifiableType {
-    }
-
-    [Serializable()]
-    [DebuggerStepThrough()]
-    [DesignerCategory("code")]
-    [XmlType(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
-    [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
     public class AdhocQueryType : RegistryObjectType {
     }
 
@@ -573,23 +520,7 @@ namespace GynDMP.DocumentRegistryService {
     [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
     public class AdhocQueryResponse : RegistryResponseType {
         
-        private IdentifiableType[] registryObjectListField;
-        
         private string totalResultCountField;
-        
-        [XmlArray(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0")]
-        [XmlArrayItem("ObjectRef", typeof(ObjectRefType), IsNullable=false)]
-        [XmlArrayItem("ExtrinsicObject", typeof(ExtrinsicObjectType), IsNullable=false)]
-        [XmlArrayItem("RegistryPackage", typeof(RegistryPackageType), IsNullable=false)]
-        [XmlArrayItem("Association", typeof(AssociationType1), IsNullable=false)]
-        public IdentifiableType[] RegistryObjectList {
-            get {
-                return this.registryObjectListField;
-            }
-            set {
-                this.registryObjectListField = value;
-            }
-        }
         
         [XmlAttribute(DataType="integer")]
         public string totalResultCount {
@@ -667,8 +598,6 @@ namespace GynDMP.DocumentRegistryService {
         
         private string errorCodeField;
         
-        private string valueField;
-        
         [XmlAttribute()]
         public string codeContext {
             get {
@@ -686,16 +615,6 @@ namespace GynDMP.DocumentRegistryService {
             }
             set {
                 this.errorCodeField = value;
-            }
-        }
-        
-        [XmlText()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
             }
         }
     }

@@ -9,7 +9,6 @@ namespace GynDMP.DocumentRegistryService {
     using System.Xml.Serialization;
     using System.CodeDom.Compiler;
 
-    /// <summary>Service de registre de documents du DMP (IHE XDS.b, SOAP 1.2)</summary>
     [GeneratedCodeAttribute("wsdl", "2.0.50727.3038")]
     [DebuggerStepThrough()]
     [DesignerCategory("code")]

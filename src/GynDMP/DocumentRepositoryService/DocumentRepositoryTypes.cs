@@ -1,4 +1,3 @@
-// IHE XDS.b repository messages (ProvideAndRegisterDocumentSet-b, RetrieveDocumentSet) and ebRS 3.0 RegistryResponse.
 namespace GynDMP.DocumentRepositoryService {
     using System;
     using System.CodeDom.Compiler;
@@ -106,83 +105,6 @@ namespace GynDMP.DocumentRepositoryService {
     [XmlType(Namespace="urn:ihe:iti:xds-b:2007")]
     [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
     public class RetrieveDocumentSetResponseType {
-        
-        private RegistryResponseType registryResponseField;
-        
-        private RetrieveDocumentSetResponseTypeDocumentResponse[] documentResponseField;
-        
-        [XmlElement(Namespace="urn:oasis:names:tc:ebxml-regrep:xsd:rs:3.0")]
-        public RegistryResponseType RegistryResponse {
-            get {
-                return this.registryResponseField;
-            }
-            set {
-                this.registryResponseField = value;
-            }
-        }
-        
-        [XmlElement("DocumentResponse")]
-        public RetrieveDocumentSetResponseTypeDocumentResponse[] DocumentResponse {
-            get {
-                return this.documentResponseField;
-            }
-            set {
-                this.documentResponseField = value;
-            }
-        }
-    }
-
-    [Serializable()]
-    [DebuggerStepThrough()]
-    [DesignerCategory("code")]
-    [XmlType(AnonymousType=true, Namespace="urn:ihe:iti:xds-b:2007")]
-    [GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
-    public class RetrieveDocumentSetResponseTypeDocumentResponse {
-        
-        private string repositoryUniqueIdField;
-        
-        private string documentUniqueIdField;
-        
-        private string mimeTypeField;
-        
-        private byte[] documentField;
-        
-        public string RepositoryUniqueId {
-            get {
-                return this.repositoryUniqueIdField;
-            }
-            set {
-                this.repositoryUniqueIdField = value;
-            }
-        }
-        
-        public string DocumentUniqueId {
-            get {
-                return this.documentUniqueIdField;
-            }
-            set {
-                this.documentUniqueIdField = value;
-            }
-        }
-        
-        public string mimeType {
-            get {
-                return this.mimeTypeField;
-            }
-            set {
-                this.mimeTypeField = value;
-            }
-        }
-        
-        [XmlElement(DataType="base64Binary")]
-        public byte[] Document {
-            get {
-                return this.documentField;
-            }
-            set {
-                this.documentField = value;
-            }
-        }
     }
 
     [Serializable()]
@@ -249,8 +171,6 @@ namespace GynDMP.DocumentRepositoryService {
         
         private string errorCodeField;
         
-        private string valueField;
-        
         [XmlAttribute()]
         public string codeContext {
             get {
@@ -268,16 +188,6 @@ namespace GynDMP.DocumentRepositoryService {
             }
             set {
                 this.errorCodeField = value;
-            }
-        }
-        
-        [XmlText()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
             }
         }
     }

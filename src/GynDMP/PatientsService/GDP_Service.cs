@@ -9,7 +9,6 @@ namespace GynDMP.PatientsService {
     using System.Xml.Serialization;
     using System.CodeDom.Compiler;
 
-    /// <summary>Service de gestion des patients du DMP (HL7 v3, SOAP 1.2)</summary>
     [GeneratedCodeAttribute("wsdl", "2.0.50727.3038")]
     [DebuggerStepThrough()]
     [DesignerCategory("code")]

@@ -12,14 +12,11 @@ namespace GynDMP.Pkcs11
         public X509Certificate2 authentificationCertificate { get; set; }
         public X509Certificate2 signatureCertificate { get; set; }
 
-        private DMPRunMode_Enum runMode;
         private IPkcs11Library library;
         private ISession session;
 
         public Pkcs11(DMPRunMode_Enum runMode)
         {
-            this.runMode = runMode;
-
             // Module PKCS#11 du logiciel de la carte CPS, trouvé par la recherche de bibliothèques du système.
             // Throws Pkcs11Exception / UnmanagedException when the module, the reader or the card is missing.
             string module = (Environment.OSVersion.Platform == PlatformID.Unix) ? "libcps3_pkcs11_lux.so" : "cps3_pkcs11_w64.dll";
@@ -77,7 +74,6 @@ namespace GynDMP.Pkcs11
     // Clé RSA dont la partie privée reste sur la carte : chaque signature est faite par la carte (CKM_RSA_PKCS).
     class Pkcs11RSA : RSA
     {
-        private static readonly byte[] sha1DigestInfo = { 0x30, 0x21, 0x30, 0x09, 0x06, 0x05, 0x2b, 0x0e, 0x03, 0x02, 0x1a, 0x05, 0x00, 0x04, 0x14 };
         private static readonly byte[] sha256DigestInfo = { 0x30, 0x31, 0x30, 0x0d, 0x06, 0x09, 0x60, 0x86, 0x48, 0x01, 0x65, 0x03, 0x04, 0x02, 0x01, 0x05, 0x00, 0x04, 0x20 };
 
         private ISession session;
@@ -138,38 +134,13 @@ namespace GynDMP.Pkcs11
         {
             if (padding != RSASignaturePadding.Pkcs1)
                 throw new CryptographicException("Seul le remplissage PKCS#1 v1.5 est possible");
-            byte[] prefix;
-            if (hashAlgorithm == HashAlgorithmName.SHA256)
-                prefix = sha256DigestInfo;
-            else if (hashAlgorithm == HashAlgorithmName.SHA1)
-                prefix = sha1DigestInfo;
-            else
+            if (hashAlgorithm != HashAlgorithmName.SHA256)
                 throw new CryptographicException("Algorithme de hachage non pris en charge : " + hashAlgorithm.Name);
+            byte[] prefix = sha256DigestInfo;
             byte[] digestInfo = new byte[prefix.Length + hash.Length];
             Array.Copy(prefix, digestInfo, prefix.Length);
             Array.Copy(hash, 0, digestInfo, prefix.Length, hash.Length);
             return cardSign(digestInfo);
-        }
-
-        public override bool VerifyHash(byte[] hash, byte[] signature, HashAlgorithmName hashAlgorithm, RSASignaturePadding padding)
-        {
-            using (RSA rsa = RSA.Create())
-            {
-                rsa.ImportParameters(publicKey);
-                return rsa.VerifyHash(hash, signature, hashAlgorithm, padding);
-            }
-        }
-
-        protected override byte[] HashData(byte[] data, int offset, int count, HashAlgorithmName hashAlgorithm)
-        {
-            using (HashAlgorithm algorithm = HashAlgorithm.Create(hashAlgorithm.Name))
-                return algorithm.ComputeHash(data, offset, count);
-        }
-
-        protected override byte[] HashData(System.IO.Stream data, HashAlgorithmName hashAlgorithm)
-        {
-            using (HashAlgorithm algorithm = HashAlgorithm.Create(hashAlgorithm.Name))
-                return algorithm.ComputeHash(data);
         }
     }
 }

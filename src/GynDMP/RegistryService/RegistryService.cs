@@ -1,4 +1,3 @@
-// ebRIM 3.0 / ebXML LCM 3.0 types of the ProvideAndRegisterDocumentSet-b request (IHE XDS.b).
 namespace GynDMP.RegistryService {
     using System;
     using System.CodeDom.Compiler;
