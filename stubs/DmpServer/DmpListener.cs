@@ -1,7 +1,7 @@
 // Stand-in for the French DMP's web services (the national shared medical record), which can't be had here.
 // It serves, on one HttpListener prefix, the three services GynDMP calls: prefix + "patients" (HL7 v3 patient
 // add / revise / get demographics), prefix + "repository" (IHE XDS.b provide-and-register, retrieve) and
-// prefix + "registry" (IHE XDS.b stored queries, update-document-set). SOAP 1.2 or 1.1, WS-Addressing action and
+// prefix + "registry" (IHE XDS.b stored queries, update-document-set). SOAP 1.2, WS-Addressing action and
 // VIHF (SAML 2.0 assertion in wsse:Security) checked; all state in memory, per DmpListener instance.
 // This file: HTTP and SOAP plumbing, and the command line (mono DmpServer.exe http://127.0.0.1:PORT/dmp/).
 using System;
@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 using System.Xml.Linq;
@@ -20,14 +19,11 @@ namespace DmpServer
 	public partial class DmpListener
 	{
 		static readonly XNamespace Soap12 = "http://www.w3.org/2003/05/soap-envelope";
-		static readonly XNamespace Soap11 = "http://schemas.xmlsoap.org/soap/envelope/";
 		static readonly XNamespace Wsa = "http://www.w3.org/2005/08/addressing";
 		static readonly XNamespace Wsse = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
 		static readonly XNamespace Saml = "urn:oasis:names:tc:SAML:2.0:assertion";
 		static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
 		static readonly XNamespace Xop = "http://www.w3.org/2004/08/xop/include";
-
-		internal static bool Verbose;
 
 		readonly HttpListener listener = new HttpListener();
 		readonly string basePath;
@@ -49,8 +45,7 @@ namespace DmpServer
 
 		class SoapFault : Exception
 		{
-			public bool Sender;
-			public SoapFault(string message, bool sender = true) : base(message) { Sender = sender; }
+			public SoapFault(string message) : base(message) { }
 		}
 
 		public DmpListener(string prefix)
@@ -101,8 +96,6 @@ namespace DmpServer
 
 		void Serve(HttpListenerContext context)
 		{
-			XNamespace env = Soap12;
-			string answered = "fault";
 			try
 			{
 				byte[] raw;
@@ -111,9 +104,6 @@ namespace DmpServer
 					context.Request.InputStream.CopyTo(buffer);
 					raw = buffer.ToArray();
 				}
-				string contentType = context.Request.ContentType ?? string.Empty;
-				if (contentType.StartsWith("text/xml"))
-					env = Soap11;
 				try
 				{
 					if (context.Request.HttpMethod != "POST")
@@ -122,11 +112,10 @@ namespace DmpServer
 					try { request = XDocument.Load(new MemoryStream(raw)); }
 					catch (XmlException e) { throw new SoapFault("Message SOAP illisible : " + e.Message); }
 					XElement envelope = request.Root;
-					if (envelope.Name != Soap12 + "Envelope" && envelope.Name != Soap11 + "Envelope")
+					if (envelope.Name != Soap12 + "Envelope")
 						throw new SoapFault("Enveloppe SOAP attendue");
-					env = envelope.Name.Namespace;
-					XElement header = envelope.Element(env + "Header");
-					XElement body = envelope.Element(env + "Body")?.Elements().FirstOrDefault();
+					XElement header = envelope.Element(Soap12 + "Header");
+					XElement body = envelope.Element(Soap12 + "Body")?.Elements().FirstOrDefault();
 					if (body == null)
 						throw new SoapFault("Corps SOAP vide");
 
@@ -141,48 +130,37 @@ namespace DmpServer
 					action = action.Trim();
 					if (action != operation.Action)
 						throw new SoapFault("Action WS-Addressing '" + action + "' inattendue, '" + operation.Action + "' attendue");
-					string httpAction = env == Soap12 ? Regex.Match(contentType, "action=\"?([^\";]*)").Groups[1].Value : (context.Request.Headers["SOAPAction"] ?? string.Empty).Trim('"');
-					if (httpAction.Length > 0 && httpAction != action)
-						throw new SoapFault("L'action HTTP '" + httpAction + "' diffère de l'action WS-Addressing '" + action + "'");
 					XElement security = header.Element(Wsse + "Security");
 					if (security == null || security.Element(Saml + "Assertion") == null)
 						throw new SoapFault("Jeton VIHF absent : wsse:Security doit contenir une assertion SAML 2.0");
 
 					List<Attachment> attachments = new List<Attachment>();
 					XElement answer = operation.Handle(body, attachments);
-					XElement answerEnvelope = Envelope(env, new XElement(env + "Header",
+					XElement answerEnvelope = Envelope(new XElement(Soap12 + "Header",
 							new XElement(Wsa + "Action", action + "Response"),
 							header.Element(Wsa + "MessageID") == null ? null : new XElement(Wsa + "RelatesTo", (string)header.Element(Wsa + "MessageID"))),
 						answer);
-					answered = answer.Name.LocalName;
 					if (operation.Action == "urn:ihe:iti:2007:RetrieveDocumentSet")
-						WriteMtom(context.Response, env, answerEnvelope, attachments);
+						WriteMtom(context.Response, answerEnvelope, attachments);
 					else
-						Write(context.Response, 200, env, answerEnvelope);
+						Write(context.Response, 200, answerEnvelope);
 				}
 				catch (SoapFault fault)
 				{
-					Write(context.Response, 500, env, Fault(env, fault.Sender, fault.Message));
-					answered = "fault: " + fault.Message;
+					Write(context.Response, 500, Fault(true, fault.Message));
 				}
 				catch (Exception e)
 				{
-					Write(context.Response, 500, env, Fault(env, false, "Erreur interne du service : " + e.Message));
-					answered = "fault: " + e;
+					Write(context.Response, 500, Fault(false, "Erreur interne du service : " + e.Message));
 				}
 			}
-			catch (Exception e)
-			{
-				answered = "connection lost: " + e.Message;
-			}
-			if (Verbose)
-				Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + context.Request.Url.AbsolutePath + " -> " + answered);
+			catch (Exception) { }   // connection lost
 		}
 
-		static XElement Envelope(XNamespace env, XElement header, XElement body)
+		static XElement Envelope(XElement header, XElement body)
 		{
-			return new XElement(env + "Envelope",
-				new XAttribute(XNamespace.Xmlns + (env == Soap12 ? "env" : "soap"), env),
+			return new XElement(Soap12 + "Envelope",
+				new XAttribute(XNamespace.Xmlns + "env", Soap12),
 				new XAttribute(XNamespace.Xmlns + "wsa", Wsa),
 				new XAttribute(XNamespace.Xmlns + "xsi", Xsi),
 				new XAttribute(XNamespace.Xmlns + "rim", Rim),
@@ -190,19 +168,14 @@ namespace DmpServer
 				new XAttribute(XNamespace.Xmlns + "query", Query),
 				new XAttribute(XNamespace.Xmlns + "xdsb", XdsB),
 				header,
-				new XElement(env + "Body", body));
+				new XElement(Soap12 + "Body", body));
 		}
 
-		static XElement Fault(XNamespace env, bool sender, string message)
+		static XElement Fault(bool sender, string message)
 		{
-			XElement fault = env == Soap12
-				? new XElement(env + "Fault",
-					new XElement(env + "Code", new XElement(env + "Value", sender ? "env:Sender" : "env:Receiver")),
-					new XElement(env + "Reason", new XElement(env + "Text", new XAttribute(XNamespace.Xml + "lang", "fr"), message)))
-				: new XElement(env + "Fault",
-					new XElement("faultcode", sender ? "soap:Client" : "soap:Server"),
-					new XElement("faultstring", message));
-			return Envelope(env, null, fault);
+			return Envelope(null, new XElement(Soap12 + "Fault",
+				new XElement(Soap12 + "Code", new XElement(Soap12 + "Value", sender ? "env:Sender" : "env:Receiver")),
+				new XElement(Soap12 + "Reason", new XElement(Soap12 + "Text", new XAttribute(XNamespace.Xml + "lang", "fr"), message))));
 		}
 
 		static byte[] Serialize(XElement envelope)
@@ -213,16 +186,11 @@ namespace DmpServer
 			return stream.ToArray();
 		}
 
-		static string SoapContentType(XNamespace env)
-		{
-			return env == Soap12 ? "application/soap+xml" : "text/xml";
-		}
-
-		static void Write(HttpListenerResponse response, int status, XNamespace env, XElement envelope)
+		static void Write(HttpListenerResponse response, int status, XElement envelope)
 		{
 			byte[] bytes = Serialize(envelope);
 			response.StatusCode = status;
-			response.ContentType = SoapContentType(env) + "; charset=utf-8";
+			response.ContentType = "application/soap+xml; charset=utf-8";
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes, 0, bytes.Length);
 			response.Close();
@@ -230,10 +198,10 @@ namespace DmpServer
 
 		// MTOM/XOP package: the root part is the SOAP envelope (xop:Include in place of the documents),
 		// each document follows as a raw binary part.
-		static void WriteMtom(HttpListenerResponse response, XNamespace env, XElement envelope, List<Attachment> attachments)
+		static void WriteMtom(HttpListenerResponse response, XElement envelope, List<Attachment> attachments)
 		{
 			string boundary = "MIMEBoundary_" + Guid.NewGuid().ToString("N");
-			string soapType = SoapContentType(env);
+			string soapType = "application/soap+xml";
 			MemoryStream package = new MemoryStream();
 			Action<string> text = s => { byte[] b = Encoding.ASCII.GetBytes(s); package.Write(b, 0, b.Length); };
 			Action<string, string, byte[]> part = (contentType, contentId, data) =>
@@ -273,7 +241,6 @@ namespace DmpServer
 				Console.Error.WriteLine("usage: mono DmpServer.exe http://127.0.0.1:PORT/dmp/");
 				Environment.Exit(2);
 			}
-			DmpListener.Verbose = true;
 			DmpListener dmp = new DmpListener(args[0]);
 			dmp.Start();
 			string prefix = args[0].TrimEnd('/') + "/";

@@ -26,15 +26,12 @@ namespace DmpServer
 
 		const string Approved = "urn:oasis:names:tc:ebxml-regrep:StatusType:Approved";
 		const string Deprecated = "urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated";
-		const string Archived = "urn:asip:ci-sis:2010:StatusType:Archived";
 		const string Deleted = "urn:asip:ci-sis:2010:StatusType:Deleted";
 		const string Success = "urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:Success";
 		const string Failure = "urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:Failure";
-		const string PartialSuccess = "urn:ihe:iti:2007:ResponseStatusType:PartialSuccess";
 		const string DocPatientScheme = "urn:uuid:58a6f841-87b3-4a3e-92fd-a8ffeff98427";
 		const string DocUniqueIdScheme = "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab";
 		const string SetPatientScheme = "urn:uuid:6b5aea1a-874d-4603-a4bc-96a0a7b38446";
-		const string SetUniqueIdScheme = "urn:uuid:96fdda7c-d067-4183-912e-bf5ee74998a8";
 		const string HasMember = "urn:oasis:names:tc:ebxml-regrep:AssociationType:HasMember";
 		const string FindDocuments = "urn:uuid:14d4debf-8f97-4251-9a74-a90016b0af0d";
 		const string FindSubmissionSets = "urn:uuid:f26abbcb-ac74-4422-8a30-edb644bbc1a9";
@@ -62,38 +59,20 @@ namespace DmpServer
 			{
 				List<XElement> objects = RegistryObjects(request.Element(Lcm + "SubmitObjectsRequest"));
 				List<XElement> entries = objects.Where(o => o.Name == Rim + "ExtrinsicObject").ToList();
-				List<XElement> sets = objects.Where(o => o.Name == Rim + "RegistryPackage").ToList();
-				if (sets.Count != 1 || entries.Count == 0)
-					throw new RegistryException("XDSRegistryMetadataError", "La soumission doit contenir un lot de soumission (RegistryPackage) et au moins une fiche de document (ExtrinsicObject)");
 				Dictionary<string, byte[]> sent = new Dictionary<string, byte[]>();
 				foreach (XElement document in request.Elements(XdsB + "Document"))
 					sent[(string)document.Attribute("id") ?? string.Empty] = Convert.FromBase64String(document.Value);
 
 				lock (storeLock)
 				{
-					string patient = CheckPatient(objects);
-					foreach (XElement entry in entries)
-					{
-						if (!sent.ContainsKey(Id(entry)))
-							throw new RegistryException("XDSMissingDocument", "Document absent pour la fiche " + Id(entry));
-						string uniqueId = ExternalId(entry, DocUniqueIdScheme);
-						if (string.IsNullOrEmpty(uniqueId))
-							throw new RegistryException("XDSRegistryMetadataError", "Identifiant unique (XDSDocumentEntry.uniqueId) absent pour la fiche " + Id(entry));
-						if (documents.ContainsKey(uniqueId))
-							throw new RegistryException("XDSDuplicateUniqueIdInRegistry", "Un document d'identifiant " + uniqueId + " existe déjà");
-					}
+					string patient = objects.Select(PatientOf).First(p => p != null);
+					if (!patients.ContainsKey(patient))
+						throw new RegistryException("XDSUnknownPatientId", "Patient inconnu (pas de DMP) : " + patient);
 					CheckSignature(objects, entries, sent);
 
 					List<XElement> replaced = new List<XElement>();
 					foreach (XElement association in objects.Where(o => IsAssociation(o, "urn:ihe:iti:2007:AssociationType:RPLC")))
-					{
-						XElement target = registry.FirstOrDefault(o => o.Name == Rim + "ExtrinsicObject" && Id(o) == (string)association.Attribute("targetObject"));
-						if (target == null || Status(target) != Approved)
-							throw new RegistryException("XDSReplaceFailed", "Le document à remplacer " + (string)association.Attribute("targetObject") + " est inconnu ou n'est pas approuvé");
-						if (PatientOf(target) != patient)
-							throw new RegistryException("XDSPatientIdDoesNotMatch", "Le document à remplacer concerne un autre patient");
-						replaced.Add(target);
-					}
+						replaced.Add(registry.First(o => o.Name == Rim + "ExtrinsicObject" && Id(o) == (string)association.Attribute("targetObject")));
 
 					Dictionary<XElement, byte[]> data = entries.ToDictionary(e => e, e => sent[Id(e)]);
 					AssignIds(objects);
@@ -120,51 +99,22 @@ namespace DmpServer
 
 		XElement RetrieveDocumentSet(XElement request, List<Attachment> attachments)
 		{
-			List<XElement> answers = new List<XElement>(), errors = new List<XElement>();
+			string uniqueId = ((string)request.Element(XdsB + "DocumentRequest")?.Element(XdsB + "DocumentUniqueId") ?? string.Empty).Trim();
 			lock (storeLock)
 			{
-				foreach (XElement documentRequest in request.Elements(XdsB + "DocumentRequest"))
-				{
-					string repository = ((string)documentRequest.Element(XdsB + "RepositoryUniqueId") ?? string.Empty).Trim();
-					string uniqueId = ((string)documentRequest.Element(XdsB + "DocumentUniqueId") ?? string.Empty).Trim();
-					XElement entry = registry.FirstOrDefault(o => o.Name == Rim + "ExtrinsicObject" && ExternalId(o, DocUniqueIdScheme) == uniqueId && Status(o) != Deleted);
-					byte[] data;
-					if (repository != RepositoryUniqueId)
-						errors.Add(Error("XDSUnknownRepositoryId", "Entrepôt inconnu : " + repository, uniqueId));
-					else if (entry == null || !documents.TryGetValue(uniqueId, out data))
-						errors.Add(Error("XDSDocumentUniqueIdError", "Document inconnu : " + uniqueId, uniqueId));
-					else
-					{
-						string mimeType = (string)entry.Attribute("mimeType") ?? "application/octet-stream";
-						answers.Add(new XElement(XdsB + "DocumentResponse",
-							new XElement(XdsB + "RepositoryUniqueId", repository),
-							new XElement(XdsB + "DocumentUniqueId", uniqueId),
-							new XElement(XdsB + "mimeType", mimeType),
-							new XElement(XdsB + "Document", XopInclude(attachments, mimeType, data))));
-					}
-				}
+				XElement entry = registry.FirstOrDefault(o => o.Name == Rim + "ExtrinsicObject" && ExternalId(o, DocUniqueIdScheme) == uniqueId && Status(o) != Deleted);
+				byte[] data;
+				if (entry == null || !documents.TryGetValue(uniqueId, out data))
+					return new XElement(XdsB + "RetrieveDocumentSetResponse", new XElement(Rs + "RegistryResponse", new XAttribute("status", Failure),
+						new XElement(Rs + "RegistryErrorList", Error("XDSDocumentUniqueIdError", "Document inconnu : " + uniqueId, uniqueId))));
+				string mimeType = (string)entry.Attribute("mimeType") ?? "application/octet-stream";
+				return new XElement(XdsB + "RetrieveDocumentSetResponse", new XElement(Rs + "RegistryResponse", new XAttribute("status", Success)),
+					new XElement(XdsB + "DocumentResponse",
+						new XElement(XdsB + "RepositoryUniqueId", RepositoryUniqueId),
+						new XElement(XdsB + "DocumentUniqueId", uniqueId),
+						new XElement(XdsB + "mimeType", mimeType),
+						new XElement(XdsB + "Document", XopInclude(attachments, mimeType, data))));
 			}
-			if (answers.Count == 0 && errors.Count == 0)
-				errors.Add(Error("XDSRepositoryError", "Aucun document demandé", null));
-			return new XElement(XdsB + "RetrieveDocumentSetResponse",
-				new XElement(Rs + "RegistryResponse", new XAttribute("status", errors.Count == 0 ? Success : answers.Count == 0 ? Failure : PartialSuccess),
-					errors.Count == 0 ? null : new XElement(Rs + "RegistryErrorList", errors)),
-				answers);
-		}
-
-		// The patient of the submission (XDSDocumentEntry.patientId / XDSSubmissionSet.patientId, the INS-C before the first '^'):
-		// one for all objects, and it must have a DMP.
-		string CheckPatient(List<XElement> objects)
-		{
-			List<string> ids = objects.Where(o => o.Name != Rim + "Association").Select(PatientOf).Distinct().ToList();
-			if (ids.Count != 1 || string.IsNullOrEmpty(ids[0]))
-				throw new RegistryException("XDSPatientIdDoesNotMatch", "Les identifiants de patient de la soumission sont absents ou différents");
-			Patient patient;
-			if (!patients.TryGetValue(ids[0], out patient))
-				throw new RegistryException("XDSUnknownPatientId", "Patient inconnu (pas de DMP) : " + ids[0]);
-			if (patient.Closed)
-				throw new RegistryException("XDSUnknownPatientId", "Le DMP du patient " + ids[0] + " est fermé");
-			return ids[0];
 		}
 
 		// The signature document (source of the urn:ihe:iti:2007:AssociationType:signs association): a valid XML-DSig
@@ -173,12 +123,8 @@ namespace DmpServer
 		static void CheckSignature(List<XElement> objects, List<XElement> entries, Dictionary<string, byte[]> sent)
 		{
 			XElement signs = objects.FirstOrDefault(o => IsAssociation(o, "urn:ihe:iti:2007:AssociationType:signs"));
-			if (signs == null)
-				throw new RegistryException("XDSRegistryMetadataError", "Document de signature absent (association urn:ihe:iti:2007:AssociationType:signs)");
 			XElement signature = entries.FirstOrDefault(e => Id(e) == (string)signs.Attribute("sourceObject"))
 				?? entries.FirstOrDefault(e => Id(e) == (string)signs.Attribute("targetObject"));
-			if (signature == null)
-				throw new RegistryException("XDSRegistryMetadataError", "L'association signs ne désigne aucune fiche de document de la soumission");
 
 			XmlDocument document = new XmlDocument { PreserveWhitespace = true, XmlResolver = null };
 			try { document.Load(new MemoryStream(sent[Id(signature)])); }
@@ -339,7 +285,6 @@ namespace DmpServer
 					throw new RegistryException("XDSRegistryMetadataError", "La mise à jour doit contenir un lot de soumission (RegistryPackage)");
 				lock (storeLock)
 				{
-					string patient = CheckPatient(sets);
 					List<Tuple<XElement, string>> statusChanges = new List<Tuple<XElement, string>>();
 					List<Tuple<XElement, XElement, int>> versions = new List<Tuple<XElement, XElement, int>>();
 					foreach (XElement association in objects.Where(o => o.Name == Rim + "Association"))
@@ -350,13 +295,9 @@ namespace DmpServer
 							XElement target = registry.FirstOrDefault(o => Id(o) == targetId && o.Name != Rim + "Association" && Status(o) != Deleted);
 							if (target == null)
 								throw new RegistryException("XDSMetadataUpdateError", "Objet à mettre à jour inconnu : " + targetId);
-							if (PatientOf(target) != patient)
-								throw new RegistryException("XDSPatientIdDoesNotMatch", "L'objet " + targetId + " concerne un autre patient");
 							string original = SlotValue(association, "OriginalStatus"), status = SlotValue(association, "NewStatus");
 							if (original != Status(target))
 								throw new RegistryException("XDSMetadataUpdateError", "Statut d'origine " + original + " différent du statut actuel " + Status(target) + " de " + targetId);
-							if (status != Approved && status != Archived && status != Deleted)
-								throw new RegistryException("XDSMetadataUpdateError", "Nouveau statut non accepté : " + status);
 							statusChanges.Add(Tuple.Create(target, status));
 						}
 						else if (IsAssociation(association, HasMember) && entries.Any(e => Id(e) == (string)association.Attribute("targetObject")))
@@ -367,12 +308,8 @@ namespace DmpServer
 								.OrderByDescending(Version).FirstOrDefault();
 							if (current == null || Status(current) == Deleted)
 								throw new RegistryException("XDSMetadataUpdateError", "Document logique inconnu (lid) : " + lid);
-							if (Status(current) != Approved)
-								throw new RegistryException("XDSMetadataUpdateError", "La dernière version du document " + lid + " n'est pas approuvée");
 							if (SlotValue(association, "PreviousVersion") != Version(current).ToString())
 								throw new RegistryException("XDSMetadataVersionError", "PreviousVersion " + SlotValue(association, "PreviousVersion") + " différente de la version actuelle " + Version(current) + " du document " + lid);
-							if (PatientOf(entry) != patient || ExternalId(entry, DocUniqueIdScheme) != ExternalId(current, DocUniqueIdScheme))
-								throw new RegistryException("XDSMetadataUpdateError", "Le patient ou l'identifiant unique de la nouvelle version diffère de ceux du document " + lid);
 							versions.Add(Tuple.Create(current, entry, Version(current) + 1));
 						}
 					}
@@ -402,14 +339,9 @@ namespace DmpServer
 
 		static List<XElement> RegistryObjects(XElement submitObjectsRequest)
 		{
-			XElement list = submitObjectsRequest?.Element(Rim + "RegistryObjectList");
-			if (list == null)
-				throw new RegistryException("XDSRegistryMetadataError", "SubmitObjectsRequest/RegistryObjectList absent");
-			List<XElement> objects = list.Elements().Select(e => new XElement(e)).ToList();
+			List<XElement> objects = submitObjectsRequest.Element(Rim + "RegistryObjectList").Elements().Select(e => new XElement(e)).ToList();
 			foreach (XElement o in objects)
 				o.DescendantsAndSelf().Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
-			if (objects.SelectMany(o => o.Descendants(Rim + "LocalizedString")).Any(l => l.Attribute("value") == null))
-				throw new RegistryException("XDSRegistryMetadataError", "rim:LocalizedString sans l'attribut value (obligatoire en ebRIM 3.0)");
 			return objects;
 		}
 

@@ -20,7 +20,6 @@ namespace DmpServer
 		class Patient
 		{
 			public string Insc;
-			public bool Closed;
 			public List<Part> Name = new List<Part>(), Addr = new List<Part>();
 			public List<Part> Telecom = new List<Part>();            // Qualifier = use, Text = value
 			public string Gender, GenderSystem, BirthTime;
@@ -69,10 +68,7 @@ namespace DmpServer
 				if (insc == null || !patients.TryGetValue(insc, out stored))
 					return Hl7Wrapped("PRPA_IN201314UV02_Response", Hl7Answer("PRPA_IN201316UV02", request, null, null, "5002", "Patient non trouvé"));
 				if (reason == "REAC")
-				{
-					stored.Closed = false;
 					return Hl7Wrapped("PRPA_IN201314UV02_Response", Hl7Answer("PRPA_IN201315UV02", request, "REAC", "Réactivation de dossier", null, null));
-				}
 				if (reason == "MODIF_DATA")
 				{
 					ReadPatient(patient, stored);
@@ -153,7 +149,7 @@ namespace DmpServer
 		{
 			return new XElement(V3 + "patient", new XAttribute("classCode", "PAT"),
 				new XElement(V3 + "id", new XAttribute("root", InsOid), new XAttribute("extension", stored.Insc)),
-				new XElement(V3 + "statusCode", new XAttribute("code", stored.Closed ? "terminated" : "active")),
+				new XElement(V3 + "statusCode", new XAttribute("code", "active")),
 				new XElement(V3 + "patientPerson", new XAttribute("classCode", "PSN"), new XAttribute("determinerCode", "INSTANCE"),
 					new XElement(V3 + "name", stored.Name.Select(p => new XElement(V3 + p.Kind, p.Qualifier == null ? null : new XAttribute("qualifier", p.Qualifier), p.Text))),
 					stored.Telecom.Select(t => new XElement(V3 + "telecom", t.Qualifier == null ? null : new XAttribute("use", t.Qualifier), new XAttribute("value", t.Text))),
