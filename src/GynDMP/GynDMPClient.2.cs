@@ -86,7 +86,7 @@ namespace GynDMP
                             else dmpResponsePreFormatedData += (curNPart.GetType().Name.Substring(2) + "=" + curNPart.Text[0] + "\r\n");
                         }
                         telecomCnt = 0;
-                        foreach (TEL curTEL in curSubject1Patient.telecom)
+                        foreach (TEL curTEL in curSubject1Patient.telecom ?? new TEL[0])
                         {
                             // Il y a pour le moment (Janvier 2020 W5d) 2 formats incompatibles supportés :
                             if (curTEL.value.StartsWith("tel:"))
@@ -114,7 +114,11 @@ namespace GynDMP
                             dmpResponsePreFormatedData += (curSubject4.administrativeObservation.code.code + "=" + curAdminObs.value.ToString() + "\r\n");
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception ex)
+                    {
+                        dmpResponseResult = false;
+                        dmpResponseMessage = ex.Message;
+                    }
                 }
             if (OnAsyncEndOfProcess != null)
                 OnAsyncEndOfProcess(this, null);
@@ -182,7 +186,7 @@ namespace GynDMP
             newMsg.creationTime = creationTime;
             II interactionId = new II();
             interactionId.root = "2.16.840.1.113883.1.6";
-            interactionId.extension = "PRPA_IN201311UV02";
+            interactionId.extension = "PRPA_IN201314UV02";
             newMsg.interactionId = interactionId;
             CS processingCode_ = new CS();
             processingCode_.code = processingCode;

@@ -21,6 +21,7 @@ using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using System.Xml.Schema;
 using System.Security.Principal;
+using System.Security;
 using Microsoft.Win32;
 using GhostScript;
 using System.Diagnostics;
@@ -356,9 +357,9 @@ namespace GynDMP
             ClassificationType sg_classification13 = createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla68", "N", new SlotType1[1] { createSlot("codingScheme", "2.16.840.1.113883.5.25") }, "Normal");
             classifList.Add(sg_classification13);
             // 2014/04/08 ajout classification "Masquage aux patients"
-            classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla16", "INVISIBLE_PATIENT", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document non visible par le patient"));
+            classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla74", "INVISIBLE_PATIENT", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document non visible par le patient"));
             // 2014/04/08 ajout classification "Masquage aux PS"
-            classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla17", "MASQUE_PS", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document masqué aux professionnels de santé"));
+            classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla75", "MASQUE_PS", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document masqué aux professionnels de santé"));
             ClassificationType sg_classification14 = createClassification("urn:uuid:2c6b8cb7-8b2a-4051-b291-b1ae6a575ef4", "Signature01", "cla69", "1.2.840.10065.1.12.1.14", new SlotType1[1] { createSlot("codingScheme", "1.2.840.10065.1.12") }, "Source");
             classifList.Add(sg_classification14);
             ClassificationType sg_classification15 = createClassification("urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d", "Signature01", "cla70", "http://www.w3.org/2000/09/xmldsig#", new SlotType1[1] { createSlot("codingScheme", "URN") }, "Default Signature Style");
@@ -415,6 +416,12 @@ namespace GynDMP
                 preFormatResponseDataEnabled = prFormatRespData;
                 dmpTransaction = "TD2_1";
                 semAntiResponse = false;
+                if (result.Length == 0)
+                {
+                    dmpResponseResult = false;
+                    dmpResponseMessage = "Document à remplacer introuvable : " + IniFileDMP_Request.GetKeyValue(dmpTransaction, "replaceuniqueid");
+                    return false;
+                }
             }
 
             SubmitObjectsRequest submitObjReq = new SubmitObjectsRequest();
@@ -436,7 +443,7 @@ namespace GynDMP
                 "   <recordTarget>" +
                 "		<patientRole>" +
                 "			<id extension=\"{0}\" root=\"1.2.250.1.213.1.4.2\"/>" +
-                "			<id extension=\"" + IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId") + "\" root=\"2.25." + LPS_GynelogOID + "." + LPS_SiteOID + "\"/>" +
+                "			<id extension=\"" + SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "patientId")) + "\" root=\"2.25." + LPS_GynelogOID + "." + LPS_SiteOID + "\"/>" +
                 "			<addr nullFlavor=\"NASK\"/>" +
                 "			<telecom nullFlavor=\"NASK\"/>" +
                 "			<patient>" +
@@ -454,7 +461,7 @@ namespace GynDMP
                                                                  IniFileDMP_Request.GetKeyValue(dmpTransaction, "given"),
                                                                  IniFileDMP_Request.GetKeyValue(dmpTransaction, "familySP"),
                                                                  IniFileDMP_Request.GetKeyValue(dmpTransaction, "administrativeGenderCode"),
-                                                                 IniFileDMP_Request.GetKeyValue(dmpTransaction, "birthTime")});
+                                                                 IniFileDMP_Request.GetKeyValue(dmpTransaction, "birthTime")}.Select(value => SecurityElement.Escape((string)value)).ToArray());
 
             // Gestion de l'auteur
             // ---------------
@@ -490,7 +497,7 @@ namespace GynDMP
                                                                _config.GetKeyValue("MEDECIN", "given"),
                                                                _config.GetKeyValue("MEDECIN", "family"),
                                                                _config.GetKeyValue("STRUCTURE", "StructIdNat"),
-                                                               _config.GetKeyValue("STRUCTURE", "StructName")});
+                                                               _config.GetKeyValue("STRUCTURE", "StructName")}.Select(value => SecurityElement.Escape((string)value)).ToArray());
             
             // Gestion de la structure de soin
             // -------------------------------
@@ -498,8 +505,8 @@ namespace GynDMP
                 "    <custodian>" +
                 "		<assignedCustodian>" +
                 "			<representedCustodianOrganization>" +
-                "				<id root=\"1.2.250.1.71.4.2.2\" extension=\"" + _config.GetKeyValue("STRUCTURE", "StructIdNat") + "\" assigningAuthorityName=\"GIP-CPS\"/>" +
-                "				<name>" + _config.GetKeyValue("STRUCTURE", "StructName") + "</name>" +
+                "				<id root=\"1.2.250.1.71.4.2.2\" extension=\"" + SecurityElement.Escape(_config.GetKeyValue("STRUCTURE", "StructIdNat")) + "\" assigningAuthorityName=\"GIP-CPS\"/>" +
+                "				<name>" + SecurityElement.Escape(_config.GetKeyValue("STRUCTURE", "StructName")) + "</name>" +
                 "                <telecom nullFlavor=\"NASK\"/>" +
                 "				<addr nullFlavor=\"NASK\"/>" +
                 "			</representedCustodianOrganization>" +
@@ -529,7 +536,7 @@ namespace GynDMP
                                                                                        _config.GetKeyValue("MEDECIN", "PSIdNat"),
                                                                                        _config.GetKeyValue("MEDECIN", "given"),
                                                                                        _config.GetKeyValue("MEDECIN", "family")
-            });
+            }.Select(value => SecurityElement.Escape((string)value)).ToArray());
                                                                                                     
             // Gestion du service de soin
             // -------------------
@@ -571,7 +578,7 @@ namespace GynDMP
                                                                                     _config.GetKeyValue("MEDECIN", "practiceSettingCode"),
                                                                                     _config.GetKeyValue("MEDECIN", "practiceSettingDisplayName"),
                                                                                     _config.GetKeyValue("MEDECIN", "practiceSettingOID")
-            });
+            }.Select(value => SecurityElement.Escape((string)value)).ToArray());
             // --------------------
 
             // Gestion du composant encounter
@@ -594,7 +601,7 @@ namespace GynDMP
                 _config.GetKeyValue("STRUCTURE", "secteurActiviteCode"),
                 _config.GetKeyValue("STRUCTURE", "secteurActiviteDisplayName"),
                 _config.GetKeyValue("STRUCTURE", "secteurActiviteOID")
-                });
+                }.Select(value => SecurityElement.Escape((string)value)).ToArray());
 
             // Gestion du corps du message
             // ---------------------------
@@ -605,7 +612,7 @@ namespace GynDMP
                 "		</nonXMLBody>" +
                 "	</component>";
             cdaNonXMLContent = string.Format(cdaNonXMLContent, new object[]{
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "mimeType"),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "mimeType")),
             Convert.ToBase64String(File.ReadAllBytes(fileName))});
             
            // replace document case
@@ -650,15 +657,15 @@ namespace GynDMP
 
             cdaMessage = string.Format(cdaMessage, new object[]{
                 TD2_1_documentOID, 
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeCode"), 
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeDisplayName"), 
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeOID"), 
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "title"),
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "replaceuniqueid"),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeCode")), 
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeDisplayName")), 
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeOID")), 
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "title")),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "replaceuniqueid")),
                 creationDateTime.ToString("yyyyMMddHHmmsszz00"),
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessCode"),
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessDisplayName"),
-                IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessOID"),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessCode")),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessDisplayName")),
+                SecurityElement.Escape(IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessOID")),
                 cdaPatient,
                 cdaAuthor,
                 cdaCustodian,

@@ -149,7 +149,7 @@ namespace GynDMP
                     dmpResponseMessage = x.ToString();
                 }
 
-                catch (Exception ex) {Console.WriteLine(ex.Message); }
+                catch (Exception ex) { dmpResponseResult = false; dmpResponseMessage = ex.Message; }
                 if (traceEnabled) File.WriteAllText(traceFolder + traceResponsePrefixFile + dmpTransaction + traceSuffixFile + "_preformated.txt", dmpResponsePreFormatedData);
             }
             if (OnAsyncEndOfProcess != null && semAntiResponse == false) OnAsyncEndOfProcess(this, null); // Unless semAntiResponse is set, trigger the end of process
@@ -382,7 +382,7 @@ namespace GynDMP
 
                     if (traceEnabled) File.WriteAllText(traceFolder + traceResponsePrefixFile + dmpTransaction + traceSuffixFile + "_preformated.txt", dmpResponsePreFormatedData);
                 }
-                catch (Exception ex) { Console.WriteLine(ex.Message); }
+                catch (Exception ex) { dmpResponseResult = false; dmpResponseMessage = ex.Message; }
             }
             if (OnAsyncEndOfProcess != null && semAntiResponse == false) OnAsyncEndOfProcess(this, null); // Unless semAntiResponse is set, trigger the end of process
         }

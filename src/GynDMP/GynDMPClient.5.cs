@@ -109,7 +109,7 @@ namespace GynDMP
                         object[] obj = { reponse };
 
                         dmpDownloadDocDone(null, new DocumentRepository_RetrieveDocumentSetCompletedEventArgs(obj, null, false, null));
-                        return true;
+                        return this.dmpResponseResult;
                     }
 
                     this.dmpResponseMessage = e.Message;
@@ -199,8 +199,10 @@ namespace GynDMP
                     if (this.dmpResponsePreFormatedData.Length % 4 > 0)
                         this.dmpResponsePreFormatedData = this.dmpResponsePreFormatedData.PadRight(this.dmpResponsePreFormatedData.Length + (4 - this.dmpResponsePreFormatedData.Length % 4), '='); // Compléter le B64 avec des = comme demandé par le DMP
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    this.dmpResponseResult = false;
+                    this.dmpResponseMessage = ex.Message;
                 }
             }
             
@@ -247,6 +249,7 @@ namespace GynDMP
                 // Erreur lors du traitement des infos
                 catch (Exception)
                 {
+                    return false;
                 }
                 return true;
             }

@@ -96,6 +96,7 @@ namespace GynDMP
 
             DocumentRegistryService.ClassificationType contentTypeCodeClassification = new DocumentRegistryService.ClassificationType();
             contentTypeCodeClassification.classificationScheme = "urn:uuid:a7058bb9-b4e4-4307-ba5b-e3f0ab85e12d";
+            contentTypeCodeClassification.classifiedObject = submissionSetId;
             contentTypeCodeClassification.id = "cla25";
             contentTypeCodeClassification.nodeRepresentation = string.Empty;
 
@@ -247,7 +248,7 @@ namespace GynDMP
                 {
                     eventCodeClassification = new DocumentRegistryService.ClassificationType();
                     eventCodeClassification.classificationScheme = "urn:uuid:2c6b8cb7-8b2a-4051-b291-b1ae6a575ef4";
-                    eventCodeClassification.classifiedObject = submissionSetId;
+                    eventCodeClassification.classifiedObject = documentEntryId;
                     eventCodeClassification.id = "cla28";
                     eventCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3","eventCodeListCode");
                     slots = new List<DocumentRegistryService.SlotType1>();

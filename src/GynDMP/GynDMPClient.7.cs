@@ -530,6 +530,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le retour de la fonction est NULL";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
 			else if (e.Result.Item.GetType() == typeof(PatientsService.PRPA_IN201316UV02))
@@ -571,6 +573,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le retour de la fonction a un type inconnu";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
 			if (OnAsyncEndOfProcess != null)
@@ -819,6 +823,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le retour de la fonction est NULL";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
 			if (e.Result.RegistryErrorList != null)

@@ -94,6 +94,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le type de retour ne peut être analysé";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
 			if (OnAsyncEndOfProcess != null)
@@ -159,7 +161,7 @@ namespace GynDMP
 
             oRequest.interactionId = new II();
             oRequest.interactionId.root = "2.16.840.1.113883.1.6";
-            oRequest.interactionId.extension = "PRPA_IN201311UV02";
+            oRequest.interactionId.extension = "PRPA_IN201314UV02";
 
 			oRequest.processingCode = new CS()
             {
@@ -421,6 +423,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le retour de la fonction est NULL";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
             else if (e.Result.Item.GetType() == typeof(PatientsService.PRPA_IN201316UV02))
@@ -478,6 +482,8 @@ namespace GynDMP
 				dmpResponseCode = String.Empty;
 				dmpResponseMessage = "Le retour de la fonction a un type inconnu";
 				dmpResponseResult = false;
+				if (OnAsyncEndOfProcess != null)
+					OnAsyncEndOfProcess(this, null);
 				return;
 			}
 			if (OnAsyncEndOfProcess != null)

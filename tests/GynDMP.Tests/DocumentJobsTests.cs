@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using lantavo;
 using Xunit;
 
@@ -15,6 +18,7 @@ namespace GynDMP.Tests
     public class DocumentJobsTests : IDisposable
     {
         private const string Approved = "urn:oasis:names:tc:ebxml-regrep:StatusType:Approved";
+        private static readonly XNamespace Rim = "urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0";
         private readonly GynDMPClient client;
         private readonly string insc = DmpFixture.NewInsc();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "GynDMP.Tests." + Guid.NewGuid().ToString("N"));
@@ -126,6 +130,37 @@ namespace GynDMP.Tests
             Assert.Equal(Approved, doc.GetKeyValue("doc", "status"));
             Assert.Equal("1", doc.GetKeyValue("doc", "VersionInfo"));
             Assert.StartsWith("urn:uuid:", doc.GetKeyValue("doc", "registryObject"));
+
+            string special = SendText("Echo & Doppler <J+1>");   // XML special characters in the CDA
+            Assert.Equal("Echo & Doppler <J+1>", Ini(Section(Find(), special, "doc")).GetKeyValue("doc", "Name"));
+        }
+
+        [Fact]
+        public void SendDoc_MaskedFromPatient_EachClassificationHasItsOwnId()
+        {
+            string oid = SendText("Consultation", "confidentialityAccessPatientCode=INVISIBLE_PATIENT\r\nconfidentialityAccessPatientOID=1.2.250.1.213.1.1.4.13\r\n"
+                + "confidentialityAccessPatientDisplayName=Document non visible par le patient\r\n");
+            Assert.Equal("INVISIBLE_PATIENT", Ini(Section(Find(), oid, "doc")).GetKeyValue("doc", "confidentialityAccessPatientCode"));
+            string[] ids = XElement.Parse(client.dmpResponseXML).Descendants(Rim + "Classification").Select(c => (string)c.Attribute("id")).ToArray();
+            Assert.Equal(ids.Length, ids.Distinct().Count());
+        }
+
+        [Fact]
+        public async Task SendDoc_Async_Twice_OnOneClient_EndsOnceEach()
+        {
+            string file = Path.Combine(folder, "cr.txt");
+            File.WriteAllText(file, "Compte rendu");
+            int ends = 0;
+            TaskCompletionSource<bool> first = new TaskCompletionSource<bool>(), second = new TaskCompletionSource<bool>();
+            client.OnAsyncEndOfProcess += (sender, e) => (Interlocked.Increment(ref ends) == 1 ? first : second).TrySetResult(client.dmpResponseResult);
+
+            Assert.True(client.dmpSendDoc(insc, file, Parameters("text/plain", "Premier"), true), client.dmpResponseMessage);
+            Assert.Same(first.Task, await Task.WhenAny(first.Task, Task.Delay(30000)));
+            Assert.True(client.dmpSendDoc(insc, file, Parameters("text/plain", "Second"), true), client.dmpResponseMessage);
+            Assert.Same(second.Task, await Task.WhenAny(second.Task, Task.Delay(30000)));
+            Assert.True(second.Task.Result, client.dmpResponseMessage);
+            await Task.Delay(200);   // a second handler would end the same answer again right after
+            Assert.Equal(2, ends);
         }
 
         [Fact]
@@ -152,13 +187,17 @@ namespace GynDMP.Tests
             string cda = File.ReadAllText(preview);
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\r\n<?xml-stylesheet type=\"text/xsl\" href=\"cda_asip.xsl\"?>\r\n<ClinicalDocument ", cda);
             Assert.Contains("<id root=\"" + oid + "\"", cda);
+
+            Assert.False(client.dmpDownloadDoc(insc, repository, oid + ".9", false));   // unknown document: no CDA in the answer
+            Assert.False(client.dmpDownloadedPreviewCDA(preview, true));
         }
 
         [Fact]
         public void DocSetAttributes_MakesANewVersion()
         {
             string oid = SendText("Consultation");
-            string section = Section(Find(), oid, "TD3_3").Replace("\r\nName=Consultation\r\n", "\r\nName=Consultation gynécologique\r\n");
+            string section = Section(Find(), oid, "TD3_3").Replace("\r\nName=Consultation\r\n", "\r\nName=Consultation gynécologique\r\n")
+                + "eventCodeListCode=GYN\r\neventCodeListOID=1.2.250.1.213.2.12\r\neventCodeListDisplayName=Gynécologie\r\n";
 
             Assert.True(client.dmpDocSetAttributes(insc, section, false), client.dmpResponseCode + " " + client.dmpResponseMessage);
             CMemIni doc = Ini(Section(Find(), oid, "doc"));
@@ -166,6 +205,10 @@ namespace GynDMP.Tests
             Assert.Equal("2", doc.GetKeyValue("doc", "VersionInfo"));
             Assert.Equal("Cabinet du Dr MARTIN^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^3810002345678", doc.GetKeyValue("doc", "authorInstitution1"));
             Assert.Equal(Approved, doc.GetKeyValue("doc", "status"));
+            // the event code classifies the document entry itself
+            XElement entry = XElement.Parse(client.dmpResponseXML).Descendants(Rim + "ExtrinsicObject").Single(o => (string)o.Attribute("id") == doc.GetKeyValue("doc", "id"));
+            Assert.Equal(doc.GetKeyValue("doc", "id"), (string)entry.Elements(Rim + "Classification")
+                .Single(c => (string)c.Attribute("classificationScheme") == "urn:uuid:2c6b8cb7-8b2a-4051-b291-b1ae6a575ef4").Attribute("classifiedObject"));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using lantavo;
 using Xunit;
 
@@ -168,10 +170,15 @@ namespace GynDMP.Tests
                 GynDMPClient client = dmp.NewClient();
                 client.traceEnabled = true;
                 client.traceFolder = folder + Path.DirectorySeparatorChar;
-                Assert.True(client.dmpCreate(DmpFixture.NewInsc(), Patient("TD1_1"), false), client.dmpResponseMessage);
+                string insc = DmpFixture.NewInsc();
+                Assert.True(client.dmpCreate(insc, Patient("TD1_1"), false), client.dmpResponseMessage);
 
                 Assert.Contains("PRPA_IN201311UV02", File.ReadAllText(Path.Combine(folder, "Request_TD1_1.xml")));
                 Assert.Equal(client.dmpResponseXML, File.ReadAllText(Path.Combine(folder, "Response_TD1_1.xml")));
+
+                Assert.True(client.dmpReactivation(insc, "[TD1_2]\r\nfamilyBR=DURAND\r\ngiven=SOPHIE\r\n", false), client.dmpResponseMessage);
+                XElement interaction = XDocument.Load(Path.Combine(folder, "Request_TD1_2.xml")).Descendants((XNamespace)"urn:hl7-org:v3" + "interactionId").Single();
+                Assert.Equal("PRPA_IN201314UV02", (string)interaction.Attribute("extension"));
             }
             finally
             {
