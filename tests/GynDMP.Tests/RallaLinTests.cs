@@ -14,7 +14,7 @@ namespace GynDMP.Tests
             "<vitale><beneficiaire>" +
             "<ident><nomUsuel>DUPONT</nomUsuel><nomPatronymique>MARTIN</nomPatronymique><prenomUsuel>MARIE</prenomUsuel>" +
             "<naissance><date>15031985</date><dateEnCarte>850315</dateEnCarte></naissance>" +
-            "<rangDeNaissance>1</rangDeNaissance><nir>2850375123456 88</nir></ident>" +
+            "<rangDeNaissance>1</rangDeNaissance><nir>2850375123456 88</nir><adresseLigne1>12 RUE DES LILAS</adresseLigne1></ident>" +
             "<amo><qualBenef>0</qualBenef><codeRegime>01</codeRegime><caisse>751</caisse>" +
             "<centreGestion>0000</centreGestion><centreCarte>0000</centreCarte><codeGestion>10</codeGestion>" +
             "<libelleExo></libelleExo><infoCompl>0</infoCompl><medecinTraitant>1</medecinTraitant>" +
@@ -52,6 +52,7 @@ namespace GynDMP.Tests
             Assert.Equal("88", b.identValue(BenefIdent_Fields.nirCle));
             Assert.Equal("1", b.identValue(BenefIdent_Fields.rangDeNaissance));
             Assert.Equal(string.Empty, b.identValue(BenefIdent_Fields.nirCertifie));   // not on the card
+            Assert.Equal("12 RUE DES LILAS", b.identValue(BenefIdent_Fields.adresseLigne1));
             Assert.Equal("99999999", b.mutuelleValue(BenefMutuelle_Fields.numIdent));
         }
 

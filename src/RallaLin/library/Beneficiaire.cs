@@ -81,6 +81,8 @@ namespace RallaLin.library
                                 DateTime lDt;
                                 if (DateTime.TryParse(temp, out lDt))
                                 {
+                                    if (lDt > DateTime.Today)
+                                        lDt = lDt.AddYears(-100);   // année sur 2 chiffres : pas de naissance dans le futur
                                     lRes = lDt.ToShortDateString();
                                 }
                             }
@@ -123,19 +125,19 @@ namespace RallaLin.library
                         lRes = item.Descendants("dateCertification").First<XElement>().Value;
                         break;
                     case BenefIdent_Fields.adresseLigne1:
-                        lRes = item.Descendants("adresseLigne1").First<XElement>().Value.Substring(14).Trim();
+                        lRes = item.Descendants("adresseLigne1").First<XElement>().Value.Trim();
                         break;
                     case BenefIdent_Fields.adresseLigne2:
-                        lRes = item.Descendants("adresseLigne2").First<XElement>().Value.Substring(14).Trim();
+                        lRes = item.Descendants("adresseLigne2").First<XElement>().Value.Trim();
                         break;
                     case BenefIdent_Fields.adresseLigne3:
-                        lRes = item.Descendants("adresseLigne3").First<XElement>().Value.Substring(14).Trim();
+                        lRes = item.Descendants("adresseLigne3").First<XElement>().Value.Trim();
                         break;
                     case BenefIdent_Fields.adresseLigne4:
-                        lRes = item.Descendants("adresseLigne4").First<XElement>().Value.Substring(14).Trim();
+                        lRes = item.Descendants("adresseLigne4").First<XElement>().Value.Trim();
                         break;
                     case BenefIdent_Fields.adresseLigne5:
-                        lRes = item.Descendants("adresseLigne5").First<XElement>().Value.Substring(14).Trim();
+                        lRes = item.Descendants("adresseLigne5").First<XElement>().Value.Trim();
                         break;
                 }
             }
