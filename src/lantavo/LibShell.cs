@@ -13,7 +13,7 @@ namespace lantavo
 
         #region déclaration WinAPi
         [DllImport("shell32.dll")]
-        public static extern long ShellExecute(int hWnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, long nShowCmd);
+        public static extern IntPtr ShellExecute(int hWnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, int nShowCmd);
 
         [DllImport("user32.dll")]
         private static extern bool ShowWindow(IntPtr hWnd, Int32 nCmdShow);
@@ -22,7 +22,7 @@ namespace lantavo
         private static extern bool SetForegroundWindow(IntPtr hWnd);
 
         [DllImport("shell32.dll", CharSet = CharSet.Ansi, SetLastError = true, ExactSpelling = false)]
-        public static extern long FindExecutableA(string lpFile, string lpDirectory, StringBuilder lpResult);
+        public static extern IntPtr FindExecutableA(string lpFile, string lpDirectory, StringBuilder lpResult);
 
         #endregion
         /// <summary>
@@ -35,7 +35,7 @@ namespace lantavo
             StringBuilder lpResult = new StringBuilder(1024);
             long LR = 0;
 
-            LR = FindExecutableA(pv_strFilename, string.Empty, lpResult);
+            LR = FindExecutableA(pv_strFilename, string.Empty, lpResult).ToInt64();
 
             if (LR >= 32)
             {

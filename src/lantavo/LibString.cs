@@ -461,7 +461,7 @@ namespace lantavo
             bool Result = false;
             // Accepts an optional sign, digits with comma groups, an optional dot fraction and a
             // signed exponent. For example "1,234.5" and "-.5" both match.
-            string patternValid = @"(^[-+]?\d+(,?\d*)*\.?\d*([Ee][-+]\d*)?$)|(^[-+]?\d?(,?\d*)*\.\d+([Ee][-+]\d*)?$)";
+            string patternValid = @"(^[-+]?\d[\d,]*(\.\d*)?([Ee][-+]\d*)?$)|(^[-+]?[\d,]*\.\d+([Ee][-+]\d*)?$)";
             Regex regEx = new Regex(patternValid, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
 
             Result = regEx.Match(value).Success;

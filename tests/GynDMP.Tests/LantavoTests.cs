@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using lantavo;
 using Xunit;
@@ -62,6 +63,14 @@ namespace GynDMP.Tests
             Assert.True(LibString.validateNIR("185037512349601"));   // remainder 96: key written "01"
             Assert.False(LibString.validateNIR("1850375123456"));
             Assert.False(LibString.validateNIR("18503751234X641"));
+
+            Assert.True(LibString.IsNumeric("1,234.5"));
+            Assert.True(LibString.IsNumeric("-.5"));
+            Assert.True(LibString.IsNumeric("12.5E-3"));
+            Assert.False(LibString.IsNumeric("12.5E3"));
+            Task<bool> longRun = Task.Run(() => LibString.IsNumeric("123456789012345678901234567890123456789A"));
+            Assert.True(longRun.Wait(5000), "IsNumeric on a long run of digits followed by a letter must end");
+            Assert.False(longRun.Result);
         }
 
         [Fact]
