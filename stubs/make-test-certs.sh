@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Stand-in test data for the certificates of the CPS holder when no CPS card is used: dmpSendDoc (GynDMPClient.3.cs)
+# Stand-in test data for the certificates of the CPS holder when no CPS card is used: dmpSendDoc (GynDMPClient.SendDocument.cs)
 # then reads the PKCS#12 files C:\certificats\authentification.p12 and C:\certificats\signature.p12 (password 1234).
 # Under Mono (no MONO_IOMAP) such a path is a file with that literal name in the working directory: this script makes
 # both files, with openssl, in the directory given (default: the current one). A test CA issues an authentication
