@@ -75,7 +75,6 @@ namespace GynDMP
                     try
                     {
                         PRPA_MT201303UV02Person curSubject1Patient;
-                        int telecomCnt;
                         curSubject1Patient = (PRPA_MT201303UV02Person)e.Result.controlActProcess.subject[0].registrationEvent.subject1.patient.Item;
                         dmpResponsePreFormatedData = ("[TD1_3]\r\n");
                         dmpResponsePreFormatedData += ("insc=" + e.Result.controlActProcess.subject[0].registrationEvent.subject1.patient.id[0].extension + "\r\n");
@@ -85,7 +84,6 @@ namespace GynDMP
                                 dmpResponsePreFormatedData += (curNPart.GetType().Name.Substring(2) + curNPart.qualifier[0].ToString() + "=" + curNPart.Text[0] + "\r\n");
                             else dmpResponsePreFormatedData += (curNPart.GetType().Name.Substring(2) + "=" + curNPart.Text[0] + "\r\n");
                         }
-                        telecomCnt = 0;
                         foreach (TEL curTEL in curSubject1Patient.telecom ?? new TEL[0])
                         {
                             // Il y a pour le moment (Janvier 2020 W5d) 2 formats incompatibles supportés :
@@ -98,7 +96,6 @@ namespace GynDMP
                             {
                                 dmpResponsePreFormatedData += ("telecomMailto=" + curTEL.value + "\r\n");
                             }
-                            telecomCnt++;
                         }
                         dmpResponsePreFormatedData += ("administrativeGenderCode=" + curSubject1Patient.administrativeGenderCode.code + "\r\n");
                         dmpResponsePreFormatedData += ("birthTime=" + curSubject1Patient.birthTime.value + "\r\n");
@@ -204,12 +201,12 @@ namespace GynDMP
             MCCI_MT000100UV01Device receiverDevice = new MCCI_MT000100UV01Device();
             receiverDevice.classCode = EntityClassDevice.DEV;
             receiverDevice.determinerCode = EntityDeterminerSpecific.INSTANCE;
-            II rdId = new II();
-            rdId.root = "1.2.250.1.213.4.1.1.1";
-            receiverDevice.id = new II[] { rdId };
-            SC rsDeviceName = new SC();
-            rsDeviceName.Text = new string[] { "DMP" };
-            receiverDevice.softwareName = rsDeviceName;
+            II receiverDeviceId = new II();
+            receiverDeviceId.root = "1.2.250.1.213.4.1.1.1";
+            receiverDevice.id = new II[] { receiverDeviceId };
+            SC receiverDeviceName = new SC();
+            receiverDeviceName.Text = new string[] { "DMP" };
+            receiverDevice.softwareName = receiverDeviceName;
             receiver.device = receiverDevice;
             newMsg.receiver = new MCCI_MT000100UV01Receiver[] { receiver };
             // sender:
@@ -225,9 +222,9 @@ namespace GynDMP
             SC senderDeviceName = new SC();
             senderDeviceName.Text = new string[] { LPS_Nom };
             senderDevice.softwareName = senderDeviceName;
-            SC senderMany = new SC();
-            senderMany.Text = new string[] { LPS_Editeur };
-            senderDevice.manufacturerModelName = senderMany;
+            SC senderModelName = new SC();
+            senderModelName.Text = new string[] { LPS_Editeur };
+            senderDevice.manufacturerModelName = senderModelName;
             sender.device = senderDevice;
             newMsg.sender = sender;
             // controlActProcess:
@@ -241,20 +238,20 @@ namespace GynDMP
             controlActProcess.reasonCode = new CE[] { reasonCode };
 
             // PRPA_IN201314UV02MFMI_MT700721UV01Subject1 :
-            PRPA_IN201314UV02MFMI_MT700721UV01Subject1 rQSubject1 = new PRPA_IN201314UV02MFMI_MT700721UV01Subject1();
-            rQSubject1.typeCode = ActRelationshipHasSubject.SUBJ;
-            rQSubject1.contextConductionInd = false;
+            PRPA_IN201314UV02MFMI_MT700721UV01Subject1 requestSubject = new PRPA_IN201314UV02MFMI_MT700721UV01Subject1();
+            requestSubject.typeCode = ActRelationshipHasSubject.SUBJ;
+            requestSubject.contextConductionInd = false;
             // PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest
-            PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest rR = new PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest();
-            rR.classCode = ActClassRegistration.REG;
-            rR.moodCode = ActMoodRequest.RQO;
-            // rR.statusCode :
+            PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest registrationRequest = new PRPA_IN201314UV02MFMI_MT700721UV01RegistrationRequest();
+            registrationRequest.classCode = ActClassRegistration.REG;
+            registrationRequest.moodCode = ActMoodRequest.RQO;
+            // registrationRequest.statusCode :
             PRPA_MT201302UV02PatientstatusCode rStatusCode = new PRPA_MT201302UV02PatientstatusCode();
             rStatusCode.code = "active";
-            rR.statusCode = rStatusCode;
-            // rR.subject1:
-            PRPA_IN201314UV02MFMI_MT700721UV01Subject2 rQPatient = new PRPA_IN201314UV02MFMI_MT700721UV01Subject2();
-            rQPatient.typeCode = ParticipationTargetSubject.SBJ;
+            registrationRequest.statusCode = rStatusCode;
+            // registrationRequest.subject1:
+            PRPA_IN201314UV02MFMI_MT700721UV01Subject2 patientSubject = new PRPA_IN201314UV02MFMI_MT700721UV01Subject2();
+            patientSubject.typeCode = ParticipationTargetSubject.SBJ;
             // patient: 
             PRPA_MT201302UV02Patient patient = new PRPA_MT201302UV02Patient();
             PRPA_MT201302UV02Patientid pId1 = new PRPA_MT201302UV02Patientid();
@@ -341,66 +338,65 @@ namespace GynDMP
                 postalAddress.Items[3] = country;
                 person.addr = new AD[] { postalAddress };
             }
-            PRPA_MT201302UV02Subject4 subject9 = new PRPA_MT201302UV02Subject4();
-            subject9.typeCode = ParticipationTargetSubject.SBJ;
-            PRPA_MT201302UV02AdministrativeObservation administrativeObservation9Consent = new PRPA_MT201302UV02AdministrativeObservation();
-            administrativeObservation9Consent.classCode = ActClassObservation.OBS;
-            administrativeObservation9Consent.moodCode = ActMood.EVN;
-            CD codeConsergeSubject9Consent = new CD();
-            codeConsergeSubject9Consent.code = "CONSENTEMENT_REACTIVATION_DMP";
-            codeConsergeSubject9Consent.codeSystem = "1.2.250.1.213.4.1.2.3";
-            codeConsergeSubject9Consent.displayName = "Consentement à la réactivation du DMP";
-            administrativeObservation9Consent.code = codeConsergeSubject9Consent;
-            BL subject9ConsentValue = new BL();
-            subject9ConsentValue.value = true;
-            subject9ConsentValue.valueSpecified = true;
-            administrativeObservation9Consent.value = subject9ConsentValue;
+            PRPA_MT201302UV02Subject4 consentSubject = new PRPA_MT201302UV02Subject4();
+            consentSubject.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation consentObservation = new PRPA_MT201302UV02AdministrativeObservation();
+            consentObservation.classCode = ActClassObservation.OBS;
+            consentObservation.moodCode = ActMood.EVN;
+            CD consentCode = new CD();
+            consentCode.code = "CONSENTEMENT_REACTIVATION_DMP";
+            consentCode.codeSystem = "1.2.250.1.213.4.1.2.3";
+            consentCode.displayName = "Consentement à la réactivation du DMP";
+            consentObservation.code = consentCode;
+            BL consentValue = new BL();
+            consentValue.value = true;
+            consentValue.valueSpecified = true;
+            consentObservation.value = consentValue;
             SXCM_TS[] consentEffectiveTime = new SXCM_TS[1];
             SXCM_TS cet = new SXCM_TS();
             cet.value = System.DateTime.Now.ToString(dmpDateFormatCDA);
             consentEffectiveTime[0] = cet;
-            administrativeObservation9Consent.effectiveTime = consentEffectiveTime;
-            subject9.administrativeObservation = administrativeObservation9Consent;
+            consentObservation.effectiveTime = consentEffectiveTime;
+            consentSubject.administrativeObservation = consentObservation;
             patient.subjectOf = new PRPA_MT201302UV02Subject4[3];
-            patient.subjectOf[0] = subject9;
+            patient.subjectOf[0] = consentSubject;
 
-            PRPA_MT201302UV02Subject4 subject9For91guidPrivaRex = new PRPA_MT201302UV02Subject4();
-            subject9For91guidPrivaRex.typeCode = ParticipationTargetSubject.SBJ;
-            PRPA_MT201302UV02AdministrativeObservation administrativeObservations9For91guidPrivaRex = new PRPA_MT201302UV02AdministrativeObservation();
-            administrativeObservations9For91guidPrivaRex.classCode = ActClassObservation.OBS;
-            administrativeObservations9For91guidPrivaRex.moodCode = ActMood.EVN;
-            CD codeConsergeSubject9AdminObsFor91guidPrivaRex = new CD();
-            codeConsergeSubject9AdminObsFor91guidPrivaRex.code = "OPPOSITION_BRIS_DE_GLACE";
-            codeConsergeSubject9AdminObsFor91guidPrivaRex.codeSystem = "1.2.250.1.213.4.1.2.3";
-            codeConsergeSubject9AdminObsFor91guidPrivaRex.displayName = "opposition au mode bris de glace";
-            administrativeObservations9For91guidPrivaRex.code = codeConsergeSubject9AdminObsFor91guidPrivaRex;
-            BL subject9AdminObsValueFor91guidPrivaRex = new BL();
-            subject9AdminObsValueFor91guidPrivaRex.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_BRIS_DE_GLACE").ToLower() == "true" ? true : false;
-            subject9AdminObsValueFor91guidPrivaRex.valueSpecified = true;
-            administrativeObservations9For91guidPrivaRex.value = subject9AdminObsValueFor91guidPrivaRex;
-            subject9For91guidPrivaRex.administrativeObservation = administrativeObservations9For91guidPrivaRex;
-            patient.subjectOf[1] = new PRPA_MT201302UV02Subject4();
-            patient.subjectOf[1] = subject9For91guidPrivaRex;
+            PRPA_MT201302UV02Subject4 breakGlassOppositionSubject = new PRPA_MT201302UV02Subject4();
+            breakGlassOppositionSubject.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation breakGlassOppositionObservation = new PRPA_MT201302UV02AdministrativeObservation();
+            breakGlassOppositionObservation.classCode = ActClassObservation.OBS;
+            breakGlassOppositionObservation.moodCode = ActMood.EVN;
+            CD breakGlassOppositionCode = new CD();
+            breakGlassOppositionCode.code = "OPPOSITION_BRIS_DE_GLACE";
+            breakGlassOppositionCode.codeSystem = "1.2.250.1.213.4.1.2.3";
+            breakGlassOppositionCode.displayName = "opposition au mode bris de glace";
+            breakGlassOppositionObservation.code = breakGlassOppositionCode;
+            BL breakGlassOppositionValue = new BL();
+            breakGlassOppositionValue.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_BRIS_DE_GLACE").ToLower() == "true";
+            breakGlassOppositionValue.valueSpecified = true;
+            breakGlassOppositionObservation.value = breakGlassOppositionValue;
+            breakGlassOppositionSubject.administrativeObservation = breakGlassOppositionObservation;
+            patient.subjectOf[1] = breakGlassOppositionSubject;
 
-            PRPA_MT201302UV02Subject4 subject9For45bdefcdPrivaRex = new PRPA_MT201302UV02Subject4();
-            subject9For45bdefcdPrivaRex.typeCode = ParticipationTargetSubject.SBJ;
-            PRPA_MT201302UV02AdministrativeObservation administrativeObservations9For45bdefcdPrivaRex = new PRPA_MT201302UV02AdministrativeObservation();
-            administrativeObservations9For45bdefcdPrivaRex.classCode = ActClassObservation.OBS;
-            administrativeObservations9For45bdefcdPrivaRex.moodCode = ActMood.EVN;
-            CD codeConsergeSubject98AdminObsFor45bdefcdPrivaRex = new CD();
-            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.code = "OPPOSITION_ACCES_URGENCE";
-            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.codeSystem = "1.2.250.1.213.4.1.2.3";
-            codeConsergeSubject98AdminObsFor45bdefcdPrivaRex.displayName = "opposition à l'accès au mode Urgence";
-            administrativeObservations9For45bdefcdPrivaRex.code = codeConsergeSubject98AdminObsFor45bdefcdPrivaRex;
-            BL subject9AdminObsValueFor45bdefcdPrivaRex = new BL();
-            subject9AdminObsValueFor45bdefcdPrivaRex.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_ACCES_URGENCE").ToLower() == "true" ? true : false;
-            subject9AdminObsValueFor45bdefcdPrivaRex.valueSpecified = true;
-            administrativeObservations9For45bdefcdPrivaRex.value = subject9AdminObsValueFor45bdefcdPrivaRex;
-            subject9For45bdefcdPrivaRex.administrativeObservation = administrativeObservations9For45bdefcdPrivaRex;
-            patient.subjectOf[2] = subject9For45bdefcdPrivaRex;
+            PRPA_MT201302UV02Subject4 emergencyAccessOppositionSubject = new PRPA_MT201302UV02Subject4();
+            emergencyAccessOppositionSubject.typeCode = ParticipationTargetSubject.SBJ;
+            PRPA_MT201302UV02AdministrativeObservation emergencyAccessOppositionObservation = new PRPA_MT201302UV02AdministrativeObservation();
+            emergencyAccessOppositionObservation.classCode = ActClassObservation.OBS;
+            emergencyAccessOppositionObservation.moodCode = ActMood.EVN;
+            CD emergencyAccessOppositionCode = new CD();
+            emergencyAccessOppositionCode.code = "OPPOSITION_ACCES_URGENCE";
+            emergencyAccessOppositionCode.codeSystem = "1.2.250.1.213.4.1.2.3";
+            emergencyAccessOppositionCode.displayName = "opposition à l'accès au mode Urgence";
+            emergencyAccessOppositionObservation.code = emergencyAccessOppositionCode;
+            BL emergencyAccessOppositionValue = new BL();
+            emergencyAccessOppositionValue.value = parametersIni.GetKeyValue("TD1_3", "OPPOSITION_ACCES_URGENCE").ToLower() == "true";
+            emergencyAccessOppositionValue.valueSpecified = true;
+            emergencyAccessOppositionObservation.value = emergencyAccessOppositionValue;
+            emergencyAccessOppositionSubject.administrativeObservation = emergencyAccessOppositionObservation;
+            patient.subjectOf[2] = emergencyAccessOppositionSubject;
 
-            rQPatient.patient = patient;
-            rR.subject1 = rQPatient;
+            patientSubject.patient = patient;
+            registrationRequest.subject1 = patientSubject;
             MFMI_MT700721UV01Author2 rAuthor = new MFMI_MT700721UV01Author2();
             rAuthor.typeCode = ParticipationAuthorOriginator.AUT;
             COCT_MT090003UV01AssignedEntity assignedEntity = new COCT_MT090003UV01AssignedEntity();
@@ -415,44 +411,44 @@ namespace GynDMP
             code.codeSystem = "1.2.250.1.213.1.1.4.5";
             assignedEntity.code = code;
             //assignedPerson
-            COCT_MT090003UV01Person person2 = new COCT_MT090003UV01Person();
-            person2.determinerCode = EntityDeterminerSpecific.INSTANCE;
-            person2.classCode = EntityClassPerson.PSN;
-            PN name2 = new PN();
-            name2.Items = new ENXP[2];
+            COCT_MT090003UV01Person assignedPerson = new COCT_MT090003UV01Person();
+            assignedPerson.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            assignedPerson.classCode = EntityClassPerson.PSN;
+            PN assignedPersonName = new PN();
+            assignedPersonName.Items = new ENXP[2];
             enfamily family = new enfamily();
             family.Text = new string[] { _config.GetKeyValue("MEDECIN", "family") };
-            name2.Items[0] = family;
-            engiven given2 = new engiven();
-            given2.Text = new string[] { _config.GetKeyValue("MEDECIN", "given") };
-            name2.Items[1] = given2;
-            person2.name = new EN[] { name2 };
+            assignedPersonName.Items[0] = family;
+            engiven assignedPersonGiven = new engiven();
+            assignedPersonGiven.Text = new string[] { _config.GetKeyValue("MEDECIN", "given") };
+            assignedPersonName.Items[1] = assignedPersonGiven;
+            assignedPerson.name = new EN[] { assignedPersonName };
             // representedOrganization:
-            COCT_MT150003UV03Organization mOrganization = new COCT_MT150003UV03Organization();
-            mOrganization.classCode = EntityClassOrganization.ORG;
-            mOrganization.determinerCode = EntityDeterminerSpecific.INSTANCE;
+            COCT_MT150003UV03Organization representedOrganization = new COCT_MT150003UV03Organization();
+            representedOrganization.classCode = EntityClassOrganization.ORG;
+            representedOrganization.determinerCode = EntityDeterminerSpecific.INSTANCE;
             II organizationId = new II();
             organizationId.root = "1.2.250.1.71.4.2.2";
             organizationId.extension = _config.GetKeyValue("MEDECIN", "PSIdNat");
-            mOrganization.id = new II[] { organizationId };
+            representedOrganization.id = new II[] { organizationId };
             ON organizationName = new ON();
             organizationName.Text = new string[] { _config.GetKeyValue("STRUCTURE", "StructName") };
-            mOrganization.name = new ON[] { organizationName };
+            representedOrganization.name = new ON[] { organizationName };
             COCT_MT150003UV03ContactParty contactParty = new COCT_MT150003UV03ContactParty();
             contactParty.classCode = RoleClassContact.CON;
             contactParty.contactPerson = null;
-            mOrganization.contactParty = new COCT_MT150003UV03ContactParty[] { contactParty };
-            assignedEntity.representedOrganization = mOrganization;
+            representedOrganization.contactParty = new COCT_MT150003UV03ContactParty[] { contactParty };
+            assignedEntity.representedOrganization = representedOrganization;
 
-            assignedEntity.Item = person2;
+            assignedEntity.Item = assignedPerson;
             rAuthor.assignedEntity = assignedEntity;
-            rR.author = rAuthor;
-            rQSubject1.registrationRequest = rR;
-            controlActProcess.subject = rQSubject1;
+            registrationRequest.author = rAuthor;
+            requestSubject.registrationRequest = registrationRequest;
+            controlActProcess.subject = requestSubject;
             newMsg.controlActProcess = controlActProcess;
             #endregion
 
-            PRPA_IN201314UV02_ResponseType _ResponseType = null;
+            PRPA_IN201314UV02_ResponseType response = null;
             try
             {
                 #region CALL
@@ -465,7 +461,7 @@ namespace GynDMP
                 }
                 else
                 {
-                    _ResponseType = gdpService.PatientRevise_PRPA_IN201314UV02(newMsg);
+                    response = gdpService.PatientRevise_PRPA_IN201314UV02(newMsg);
                 }
                 #endregion
             }
@@ -481,7 +477,7 @@ namespace GynDMP
             }
             else
             {
-                dmpSavePatientDone(null, new PatientRevise_PRPA_IN201314UV02CompletedEventArgs(new object[] { _ResponseType }, null, false, null));
+                dmpSavePatientDone(null, new PatientRevise_PRPA_IN201314UV02CompletedEventArgs(new object[] { response }, null, false, null));
                 return dmpResponseResult;
             }
         }
