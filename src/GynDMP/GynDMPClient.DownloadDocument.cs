@@ -106,9 +106,7 @@ namespace GynDMP
                     // On poursuit le traitement synchrone uniquement dans le cas d'une erreur ayant planté l'envoi du XML. Dans tous les autres cas, l'erreur a été gérée précédemment
                     if (e.Message.StartsWith("Le client a trouvé 'multipart/related; type=\"application/xop+xml\";"))
                     {
-                        object[] obj = { reponse };
-
-                        dmpDownloadDocDone(null, new DocumentRepository_RetrieveDocumentSetCompletedEventArgs(obj, null, false, null));
+                        dmpDownloadDocDone(null, new DocumentRepository_RetrieveDocumentSetCompletedEventArgs(new object[] { reponse }, null, false, null));
                         return this.dmpResponseResult;
                     }
 
@@ -124,9 +122,7 @@ namespace GynDMP
                 }
                 else
                 {
-                    object[] obj = { reponse };
-
-                    dmpDownloadDocDone(null, new DocumentRepository_RetrieveDocumentSetCompletedEventArgs(obj, null, false, null));
+                    dmpDownloadDocDone(null, new DocumentRepository_RetrieveDocumentSetCompletedEventArgs(new object[] { reponse }, null, false, null));
                     return this.dmpResponseResult;
                 }
             }

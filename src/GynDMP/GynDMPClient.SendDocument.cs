@@ -149,36 +149,36 @@ namespace GynDMP
                 psId = "30B0011797/0123XXX^Kit^Editeur^^^^^^&1.2.250.1.71.4.2.1&ISO^D^^^IDNPS";
 
             // déclaration des variables dans le cas où le fichier à envoyer est Pdf/A-1
-            string cda_type_repositoryUniqueId = string.Empty;
-            string cda_type_title = string.Empty;
-            string format_path = string.Empty;
+            string cda_formatCode = string.Empty;
+            string cda_formatDisplayName = string.Empty;
+            string ghostscriptPath = string.Empty;
             switch(IniFileDMP_Request.GetKeyValue(dmpTransaction, "mimeType"))
             {
                 case "application/pdf":
-                    cda_type_repositoryUniqueId = "urn:ihe:iti:xds-sd:pdf:2008";
-                    cda_type_title = "documents à corps non structuré en Pdf/A-1";                    
-                    format_path = string.Empty;
+                    cda_formatCode = "urn:ihe:iti:xds-sd:pdf:2008";
+                    cda_formatDisplayName = "documents à corps non structuré en Pdf/A-1";                    
+                    ghostscriptPath = string.Empty;
                     if (Directory.Exists(AppDomain.CurrentDomain.BaseDirectory + "gs"))
                     {
-                        format_path = AppDomain.CurrentDomain.BaseDirectory + "gs";
+                        ghostscriptPath = AppDomain.CurrentDomain.BaseDirectory + "gs";
                     }
 
-                    if (format_path.Length == 0)
+                    if (ghostscriptPath.Length == 0)
                     {
 
-                        RegistryKey key, key2;
-                        key = Microsoft.Win32.Registry.LocalMachine;
-                        key2 = key.OpenSubKey("SOFTWARE\\GPL Ghostscript Lite");
-                        if (key2 != null)
+                        RegistryKey localMachine, ghostscriptKey;
+                        localMachine = Microsoft.Win32.Registry.LocalMachine;
+                        ghostscriptKey = localMachine.OpenSubKey("SOFTWARE\\GPL Ghostscript Lite");
+                        if (ghostscriptKey != null)
                         {
-                            format_path = key2.GetValue("InstallPath").ToString();
+                            ghostscriptPath = ghostscriptKey.GetValue("InstallPath").ToString();
 
-                            key2.Close();
-                            key.Close();
+                            ghostscriptKey.Close();
+                            localMachine.Close();
                         }
                     }
 
-                    if (!Directory.Exists(format_path) || format_path.Length == 0)
+                    if (!Directory.Exists(ghostscriptPath) || ghostscriptPath.Length == 0)
                     {
                         dmpResponseXML = string.Empty;
                         dmpResponseMessage = "GPL Ghostscript Lite absent du système. La convertion PDF/A1 a échoué.";
@@ -189,7 +189,7 @@ namespace GynDMP
                     else
                     { 
 
-                        GhostScriptHelper converter = new GhostScriptHelper(format_path);
+                        GhostScriptHelper converter = new GhostScriptHelper(ghostscriptPath);
                         converter.ToPDFA1(fileName, fileName + "A1.pdf");
                         fileName = fileName + "A1.pdf";
 
@@ -204,20 +204,20 @@ namespace GynDMP
                     }
                 break;
                 case "text/plain":
-                    cda_type_repositoryUniqueId = "urn:ihe:iti:xds-sd:text:2008";
-                    cda_type_title = "documents à corps non structuré en texte brut";
+                    cda_formatCode = "urn:ihe:iti:xds-sd:text:2008";
+                    cda_formatDisplayName = "documents à corps non structuré en texte brut";
                     break;
                 case "text/rtf":
-                    cda_type_repositoryUniqueId = "urn:ihe:iti-fr:xds-sd:rtf:2010";
-                    cda_type_title = "documents à corps non structuré en format rtf";
+                    cda_formatCode = "urn:ihe:iti-fr:xds-sd:rtf:2010";
+                    cda_formatDisplayName = "documents à corps non structuré en format rtf";
                     break;
                 case "image/jpeg":
-                    cda_type_repositoryUniqueId = "urn:ihe:iti-fr:xds-sd:jpeg:2010";
-                    cda_type_title = "documents à corps non structuré en format jpeg";
+                    cda_formatCode = "urn:ihe:iti-fr:xds-sd:jpeg:2010";
+                    cda_formatDisplayName = "documents à corps non structuré en format jpeg";
                     break;
                 case "image/tiff":
-                    cda_type_repositoryUniqueId = "urn:ihe:iti-fr:xds-sd:tiff:2010";
-                    cda_type_title = "documents à corps non structuré en format tiff";
+                    cda_formatCode = "urn:ihe:iti-fr:xds-sd:tiff:2010";
+                    cda_formatDisplayName = "documents à corps non structuré en format tiff";
                     break;
             }
 
@@ -235,20 +235,20 @@ namespace GynDMP
             slotList.Clear();
             classifList.Clear();
 
-            ClassificationType registryPackageClassification = createClassificationScheme("urn:uuid:a7058bb9-b4e4-4307-ba5b-e3f0ab85e12d", "SubmissionSet01", "cla55", string.Empty);
+            ClassificationType submissionSetAuthorClassification = createClassificationScheme("urn:uuid:a7058bb9-b4e4-4307-ba5b-e3f0ab85e12d", "SubmissionSet01", "cla55", string.Empty);
             slotList.Add(createSlot("authorInstitution", _config.GetKeyValue("STRUCTURE", "StructName") + "^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^" + _config.GetKeyValue("STRUCTURE", "StructIdNat")));
             slotList.Add(createSlot("authorPerson", psId));
             slotList.Add(createSlot("authorSpecialty", _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code") + "^" + _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName") + "^1.2.250.1.213.1.1.4.5"));
-            registryPackageClassification.Slot = slotList.ToArray();
-            classifList.Add(registryPackageClassification);
+            submissionSetAuthorClassification.Slot = slotList.ToArray();
+            classifList.Add(submissionSetAuthorClassification);
             
-            ClassificationType classification17 = createClassificationScheme("urn:uuid:aa543740-bdda-424e-8c96-df4873be8500", "SubmissionSet01", "cla56", IniFileDMP_Request.GetKeyValue(dmpTransaction, "registryPackageCode"));
-            classification17.Slot = new SlotType1[1] {createSlot("codingScheme", "1.2.250.1.213.2.2")};
-            classification17.Name = createInternationalStringType(IniFileDMP_Request.GetKeyValue(dmpTransaction, "registryPackageDisplayName"), "FR", "UTF8");
-            classifList.Add(classification17);
+            ClassificationType contentTypeCodeClassification = createClassificationScheme("urn:uuid:aa543740-bdda-424e-8c96-df4873be8500", "SubmissionSet01", "cla56", IniFileDMP_Request.GetKeyValue(dmpTransaction, "registryPackageCode"));
+            contentTypeCodeClassification.Slot = new SlotType1[1] {createSlot("codingScheme", "1.2.250.1.213.2.2")};
+            contentTypeCodeClassification.Name = createInternationalStringType(IniFileDMP_Request.GetKeyValue(dmpTransaction, "registryPackageDisplayName"), "FR", "UTF8");
+            classifList.Add(contentTypeCodeClassification);
 
-            ClassificationType classification18 = createClassificationNode("urn:uuid:a54d6aa5-d40d-43f9-88c5-b4633d873bdd", "SubmissionSet01", "cla57", null);
-            classifList.Add(classification18);
+            ClassificationType submissionSetClassification = createClassificationNode("urn:uuid:a54d6aa5-d40d-43f9-88c5-b4633d873bdd", "SubmissionSet01", "cla57", null);
+            classifList.Add(submissionSetClassification);
 
             identifierList.Clear();
             identifierList.Add(createExternalIdentifier("ei22", "urn:uuid:6b5aea1a-874d-4603-a4bc-96a0a7b38446", "SubmissionSet01", submissionSet_patientId, "XDSSubmissionSet.patientId"));
@@ -286,10 +286,10 @@ namespace GynDMP
             slotList.Add(createSlot("authorPerson", psId));
             slotList.Add(createSlot("authorSpecialty", _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code") + "^" + _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName") + "^1.2.250.1.213.1.1.4.5"));
             classifList.Add(createClassification("urn:uuid:93606bcf-9494-43ec-9b4e-a7748d1a838d", "Document01", "cla58", string.Empty, slotList.ToArray(), null));
-            ClassificationType classification12 = createClassification("urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a", "Document01", "cla59", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "classDisplayName"));
-            classifList.Add(classification12);
-            ClassificationType classification13 = createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Document01", "cla60", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessDisplayName"));
-            classifList.Add(classification13);
+            ClassificationType classCodeClassification = createClassification("urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a", "Document01", "cla59", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "classOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "classDisplayName"));
+            classifList.Add(classCodeClassification);
+            ClassificationType confidentialityCodeClassification = createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Document01", "cla60", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessDisplayName"));
+            classifList.Add(confidentialityCodeClassification);
             // 2014/04/08 ajout classification "Masquage aux patients"
             if (IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessPatientCode") != string.Empty)
             {
@@ -301,20 +301,20 @@ namespace GynDMP
                 classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Document01", "cla17", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessPSCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessPSOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "confidentialityAccessPSDisplayName")));
             }
 
-            ClassificationType classification15 = createClassification("urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d", "Document01", "cla61", cda_type_repositoryUniqueId, new SlotType1[1] { createSlot("codingScheme", "1.3.6.1.4.1.19376.1.2.3") }, cda_type_title);
-            classifList.Add(classification15);
-            ClassificationType classification16 = createClassification("urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1", "Document01", "cla63", _config.GetKeyValue("STRUCTURE", "secteurActiviteCode"), new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.71.4.2.4") }, _config.GetKeyValue("STRUCTURE", "secteurActiviteDisplayName"));
-            classifList.Add(classification16);
-            ClassificationType classification18_1 = createClassification("urn:uuid:cccf5598-8b07-4b77-a05e-ae952c785ead", "Document01", "cla64", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceDisplayName"));
-            classifList.Add(classification18_1);
-            ClassificationType classification19 = createClassification("urn:uuid:f0306f51-975f-434e-a61c-c59651d33983", "Document01", "cla65", IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeDisplayName"));
-            classifList.Add(classification19);
+            ClassificationType formatCodeClassification = createClassification("urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d", "Document01", "cla61", cda_formatCode, new SlotType1[1] { createSlot("codingScheme", "1.3.6.1.4.1.19376.1.2.3") }, cda_formatDisplayName);
+            classifList.Add(formatCodeClassification);
+            ClassificationType healthcareFacilityTypeCodeClassification = createClassification("urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1", "Document01", "cla63", _config.GetKeyValue("STRUCTURE", "secteurActiviteCode"), new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.71.4.2.4") }, _config.GetKeyValue("STRUCTURE", "secteurActiviteDisplayName"));
+            classifList.Add(healthcareFacilityTypeCodeClassification);
+            ClassificationType practiceSettingCodeClassification = createClassification("urn:uuid:cccf5598-8b07-4b77-a05e-ae952c785ead", "Document01", "cla64", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceDisplayName"));
+            classifList.Add(practiceSettingCodeClassification);
+            ClassificationType typeCodeClassification = createClassification("urn:uuid:f0306f51-975f-434e-a61c-c59651d33983", "Document01", "cla65", IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "typeDisplayName"));
+            classifList.Add(typeCodeClassification);
             
             cda_extrinsic.Classification = classifList.ToArray();
             identifierList.Clear();
             // ------------------------
 
-            string result = string.Empty;
+            string replacedEntryId = string.Empty;
             XmlDocument cda_doc_xml;
 
 
@@ -323,9 +323,8 @@ namespace GynDMP
             
             // Identifiant unique du document
             identifierList.Add(createExternalIdentifier("ei26", "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab", "Document01", TD2_1_documentOID, "XDSDocumentEntry.uniqueId"));
-            ExternalIdentifierType[] eit_array = identifierList.ToArray();
 
-            cda_extrinsic.ExternalIdentifier = eit_array;
+            cda_extrinsic.ExternalIdentifier = identifierList.ToArray();
 
             // Ajout du document de signature au standard ebXML
             // ------------------------
@@ -352,24 +351,24 @@ namespace GynDMP
             slotList.Add(createSlot("authorSpecialty", _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code") + "^" + _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName") + "^1.2.250.1.213.1.1.4.5"));
             slotList.Add(createSlot("authorInstitution", _config.GetKeyValue("STRUCTURE", "StructName") + "^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^" + _config.GetKeyValue("STRUCTURE", "StructIdNat")));
             classifList.Add(createClassification("urn:uuid:93606bcf-9494-43ec-9b4e-a7748d1a838d", "Signature01", "cla66", "", slotList.ToArray(), null));
-            ClassificationType sg_classification12 = createClassification("urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a", "Signature01", "cla67", "urn:oid:1.3.6.1.4.1.19376.1.2.1.1.1", new SlotType1[1] { createSlot("codingScheme", "URN") }, "Digital Signature");
-            classifList.Add(sg_classification12);
-            ClassificationType sg_classification13 = createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla68", "N", new SlotType1[1] { createSlot("codingScheme", "2.16.840.1.113883.5.25") }, "Normal");
-            classifList.Add(sg_classification13);
+            ClassificationType sg_classCodeClassification = createClassification("urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a", "Signature01", "cla67", "urn:oid:1.3.6.1.4.1.19376.1.2.1.1.1", new SlotType1[1] { createSlot("codingScheme", "URN") }, "Digital Signature");
+            classifList.Add(sg_classCodeClassification);
+            ClassificationType sg_confidentialityCodeClassification = createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla68", "N", new SlotType1[1] { createSlot("codingScheme", "2.16.840.1.113883.5.25") }, "Normal");
+            classifList.Add(sg_confidentialityCodeClassification);
             // 2014/04/08 ajout classification "Masquage aux patients"
             classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla74", "INVISIBLE_PATIENT", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document non visible par le patient"));
             // 2014/04/08 ajout classification "Masquage aux PS"
             classifList.Add(createClassification("urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f", "Signature01", "cla75", "MASQUE_PS", new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.213.1.1.4.13") }, "Document masqué aux professionnels de santé"));
-            ClassificationType sg_classification14 = createClassification("urn:uuid:2c6b8cb7-8b2a-4051-b291-b1ae6a575ef4", "Signature01", "cla69", "1.2.840.10065.1.12.1.14", new SlotType1[1] { createSlot("codingScheme", "1.2.840.10065.1.12") }, "Source");
-            classifList.Add(sg_classification14);
-            ClassificationType sg_classification15 = createClassification("urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d", "Signature01", "cla70", "http://www.w3.org/2000/09/xmldsig#", new SlotType1[1] { createSlot("codingScheme", "URN") }, "Default Signature Style");
-            classifList.Add(sg_classification15);
-            ClassificationType sg_classification16 = createClassification("urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1", "Signature01", "cla71", _config.GetKeyValue("STRUCTURE", "secteurActiviteCode"), new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.71.4.2.4") }, _config.GetKeyValue("STRUCTURE", "secteurActiviteDisplayName"));
-            classifList.Add(sg_classification16);
-            ClassificationType sg_classification18 = createClassification("urn:uuid:cccf5598-8b07-4b77-a05e-ae952c785ead", "Signature01", "cla72", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceDisplayName"));
-            classifList.Add(sg_classification18);
-            ClassificationType sg_classification19 = createClassification("urn:uuid:f0306f51-975f-434e-a61c-c59651d33983", "Signature01", "cla73", "E1762", new SlotType1[1] { createSlot("codingScheme", "ASTM") }, "Full Document");
-            classifList.Add(sg_classification19);
+            ClassificationType sg_eventCodeClassification = createClassification("urn:uuid:2c6b8cb7-8b2a-4051-b291-b1ae6a575ef4", "Signature01", "cla69", "1.2.840.10065.1.12.1.14", new SlotType1[1] { createSlot("codingScheme", "1.2.840.10065.1.12") }, "Source");
+            classifList.Add(sg_eventCodeClassification);
+            ClassificationType sg_formatCodeClassification = createClassification("urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d", "Signature01", "cla70", "http://www.w3.org/2000/09/xmldsig#", new SlotType1[1] { createSlot("codingScheme", "URN") }, "Default Signature Style");
+            classifList.Add(sg_formatCodeClassification);
+            ClassificationType sg_healthcareFacilityTypeCodeClassification = createClassification("urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1", "Signature01", "cla71", _config.GetKeyValue("STRUCTURE", "secteurActiviteCode"), new SlotType1[1] { createSlot("codingScheme", "1.2.250.1.71.4.2.4") }, _config.GetKeyValue("STRUCTURE", "secteurActiviteDisplayName"));
+            classifList.Add(sg_healthcareFacilityTypeCodeClassification);
+            ClassificationType sg_practiceSettingCodeClassification = createClassification("urn:uuid:cccf5598-8b07-4b77-a05e-ae952c785ead", "Signature01", "cla72", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceCode"), new SlotType1[1] { createSlot("codingScheme", IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceOID")) }, IniFileDMP_Request.GetKeyValue(dmpTransaction, "practiceDisplayName"));
+            classifList.Add(sg_practiceSettingCodeClassification);
+            ClassificationType sg_typeCodeClassification = createClassification("urn:uuid:f0306f51-975f-434e-a61c-c59651d33983", "Signature01", "cla73", "E1762", new SlotType1[1] { createSlot("codingScheme", "ASTM") }, "Full Document");
+            classifList.Add(sg_typeCodeClassification);
 
             signature_extrinsic.Classification = classifList.ToArray();
             identifierList.Clear();
@@ -404,19 +403,19 @@ namespace GynDMP
                 System.Xml.Linq.XNamespace ns = XNamespace.Get("urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0");
                 try
                 {
-                    result = xelemRepoResponse.Descendants(ns + "ObjectRef").First().Attribute("id").Value;
+                    replacedEntryId = xelemRepoResponse.Descendants(ns + "ObjectRef").First().Attribute("id").Value;
                 }
                 catch (Exception)
                 {
                     semAntiResponse = false;
                 }
                     
-                if (result.Length > 0)
-                    registryObjectList.Add(createAssociation("urn:ihe:iti:2007:AssociationType:RPLC", "association4", "urn:oasis:names:tc:ebxml-regrep:ObjectType:RegistryObject:Association", "Document01", result, string.Empty, string.Empty));
+                if (replacedEntryId.Length > 0)
+                    registryObjectList.Add(createAssociation("urn:ihe:iti:2007:AssociationType:RPLC", "association4", "urn:oasis:names:tc:ebxml-regrep:ObjectType:RegistryObject:Association", "Document01", replacedEntryId, string.Empty, string.Empty));
                 preFormatResponseDataEnabled = prFormatRespData;
                 dmpTransaction = "TD2_1";
                 semAntiResponse = false;
-                if (result.Length == 0)
+                if (replacedEntryId.Length == 0)
                 {
                     dmpResponseResult = false;
                     dmpResponseMessage = "Document à remplacer introuvable : " + IniFileDMP_Request.GetKeyValue(dmpTransaction, "replaceuniqueid");
@@ -619,7 +618,7 @@ namespace GynDMP
            string cdaReplace = string.Empty ;
         
             
-            if (IniFileDMP_Request.GetKeyValue(dmpTransaction, "action") == "replace" && result.Length>0)
+            if (IniFileDMP_Request.GetKeyValue(dmpTransaction, "action") == "replace" && replacedEntryId.Length>0)
                 cdaReplace =
                     "	<relatedDocument typeCode=\"RPLC\">" +
                     "	  <parentDocument>" +
@@ -704,9 +703,9 @@ namespace GynDMP
                 fw.Write(docRequestType.Document[0].Value);
                 fs.Close();
 
-                XmlDocument testXX = new XmlDocument();
-                testXX.Load(traceFolder + traceRequestPrefixFile + "xades_part.xml");
-                checkSignature(testXX);
+                XmlDocument xadesTrace = new XmlDocument();
+                xadesTrace.Load(traceFolder + traceRequestPrefixFile + "xades_part.xml");
+                checkSignature(xadesTrace);
             }
 
             // Contenu du document
@@ -735,8 +734,7 @@ namespace GynDMP
                 // On appelle alors la procédure de retour comme en synchrone afin de mettre la réponse en forme.
                 if (ex.Message.StartsWith("Le client a trouvé 'multipart/related; type=\"application/xop+xml\";"))
                 {
-                    object[] pd = { outMessage };
-                    dmpSendDocDone(null, new DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventArgs(pd, null, false, null));
+                    dmpSendDocDone(null, new DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventArgs(new object[] { outMessage }, null, false, null));
                     return dmpResponseResult;
                 }
                 //----------------------------------------------------------------------
@@ -747,8 +745,7 @@ namespace GynDMP
                 return true;
             else
             {
-                object[] p = { outMessage };
-                dmpSendDocDone(null, new DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventArgs(p, null, false, null));
+                dmpSendDocDone(null, new DocumentRepositoryService.DocumentRepository_ProvideAndRegisterDocumentSetbCompletedEventArgs(new object[] { outMessage }, null, false, null));
                 return dmpResponseResult;
             }
 
