@@ -94,40 +94,40 @@ namespace GynDMP
             registryPackage.Name = new DocumentRegistryService.InternationalStringType();
             registryPackage.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "Name")) };
 
-            DocumentRegistryService.ClassificationType contentTypeCodeClassification = new DocumentRegistryService.ClassificationType();
-            contentTypeCodeClassification.classificationScheme = "urn:uuid:a7058bb9-b4e4-4307-ba5b-e3f0ab85e12d";
-            contentTypeCodeClassification.classifiedObject = submissionSetId;
-            contentTypeCodeClassification.id = "cla25";
-            contentTypeCodeClassification.nodeRepresentation = string.Empty;
+            DocumentRegistryService.ClassificationType submissionSetAuthorClassification = new DocumentRegistryService.ClassificationType();
+            submissionSetAuthorClassification.classificationScheme = "urn:uuid:a7058bb9-b4e4-4307-ba5b-e3f0ab85e12d";
+            submissionSetAuthorClassification.classifiedObject = submissionSetId;
+            submissionSetAuthorClassification.id = "cla25";
+            submissionSetAuthorClassification.nodeRepresentation = string.Empty;
 
             // Gestion des sous-champs
             slots = new List<DocumentRegistryService.SlotType1>();
             slots.Add(createRegistrySlot("authorPerson", authorCPS));
             slots.Add(createRegistrySlot("authorSpecialty", _config.GetKeyValue("MEDECIN", "authorSpecialtyPrefix") + "_" + _config.GetKeyValue("MEDECIN", "subjectRole1Code") + "/" + _config.GetKeyValue("MEDECIN", "subjectRole2Code") + "^" + _config.GetKeyValue("MEDECIN", "subjectRole1DisplayName") + " - " + _config.GetKeyValue("MEDECIN", "subjectRole2DisplayName") + "^1.2.250.1.213.1.1.4.5"));
             slots.Add(createRegistrySlot("authorInstitution", _config.GetKeyValue("STRUCTURE", "StructName") + "^^^^^&1.2.250.1.71.4.2.2&ISO^IDNST^^^" + _config.GetKeyValue("STRUCTURE", "StructIdNat")));
-            contentTypeCodeClassification.Slot = slots.ToArray();
+            submissionSetAuthorClassification.Slot = slots.ToArray();
 
 
 
-            DocumentRegistryService.ClassificationType formatCodeClassification = new DocumentRegistryService.ClassificationType();
-            formatCodeClassification.classificationScheme = "urn:uuid:aa543740-bdda-424e-8c96-df4873be8500";
-            formatCodeClassification.classifiedObject = submissionSetId;
-            formatCodeClassification.id = "cla26";
-            formatCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3","contentTypeCode");
+            DocumentRegistryService.ClassificationType contentTypeCodeClassification = new DocumentRegistryService.ClassificationType();
+            contentTypeCodeClassification.classificationScheme = "urn:uuid:aa543740-bdda-424e-8c96-df4873be8500";
+            contentTypeCodeClassification.classifiedObject = submissionSetId;
+            contentTypeCodeClassification.id = "cla26";
+            contentTypeCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3","contentTypeCode");
 
 
             slots = new List<DocumentRegistryService.SlotType1>();
             slots.Add(createRegistrySlot("codingScheme", cmi.GetKeyValue("TD3_3", "contentTypeOID")));
-            formatCodeClassification.Name = new DocumentRegistryService.InternationalStringType();
-            formatCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "contentTypeDisplayName")) };
+            contentTypeCodeClassification.Name = new DocumentRegistryService.InternationalStringType();
+            contentTypeCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "contentTypeDisplayName")) };
             
-            formatCodeClassification.Slot = slots.ToArray();
+            contentTypeCodeClassification.Slot = slots.ToArray();
 
 
-            DocumentRegistryService.ClassificationType healthcareFacilityTypeCodeClassification = new DocumentRegistryService.ClassificationType();
-            healthcareFacilityTypeCodeClassification.classificationNode = "urn:uuid:a54d6aa5-d40d-43f9-88c5-b4633d873bdd";
-            healthcareFacilityTypeCodeClassification.classifiedObject = submissionSetId;
-            healthcareFacilityTypeCodeClassification.id = "cla27";
+            DocumentRegistryService.ClassificationType submissionSetClassification = new DocumentRegistryService.ClassificationType();
+            submissionSetClassification.classificationNode = "urn:uuid:a54d6aa5-d40d-43f9-88c5-b4633d873bdd";
+            submissionSetClassification.classifiedObject = submissionSetId;
+            submissionSetClassification.id = "cla27";
 
 
             DocumentRegistryService.ExternalIdentifierType patientIdExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType();
@@ -155,7 +155,7 @@ namespace GynDMP
             uniqueIdExternalIdentifier.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType("XDSSubmissionSet.uniqueId") };
 
 
-            registryPackage.Classification = new DocumentRegistryService.ClassificationType[] { contentTypeCodeClassification, formatCodeClassification, healthcareFacilityTypeCodeClassification };
+            registryPackage.Classification = new DocumentRegistryService.ClassificationType[] { submissionSetAuthorClassification, contentTypeCodeClassification, submissionSetClassification };
             registryPackage.ExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType[] { patientIdExternalIdentifier, sourceIdExternalIdentifier, uniqueIdExternalIdentifier };
 
             DocumentRegistryService.AssociationType1 association = new DocumentRegistryService.AssociationType1();
@@ -330,32 +330,32 @@ namespace GynDMP
                     confidentialityPSCodeClassification = null;
 
 
-                DocumentRegistryService.ClassificationType formatCodeClassificationCDA = new DocumentRegistryService.ClassificationType();
-                formatCodeClassificationCDA.classificationScheme = "urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d";
-                formatCodeClassificationCDA.classifiedObject = documentEntryId;
-                formatCodeClassificationCDA.id = "cla61";
-                formatCodeClassificationCDA.nodeRepresentation = cmi.GetKeyValue("TD3_3", "mimeTypeCode");
+                DocumentRegistryService.ClassificationType formatCodeClassification = new DocumentRegistryService.ClassificationType();
+                formatCodeClassification.classificationScheme = "urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d";
+                formatCodeClassification.classifiedObject = documentEntryId;
+                formatCodeClassification.id = "cla61";
+                formatCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3", "mimeTypeCode");
 
 
                 slots = new List<DocumentRegistryService.SlotType1>();
                 slots.Add(createRegistrySlot("codingScheme", cmi.GetKeyValue("TD3_3", "mimeTypeOID")));
-                formatCodeClassificationCDA.Slot = slots.ToArray();
-                formatCodeClassificationCDA.Name = new DocumentRegistryService.InternationalStringType();
-                formatCodeClassificationCDA.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "mimeTypeDisplayName")) };
+                formatCodeClassification.Slot = slots.ToArray();
+                formatCodeClassification.Name = new DocumentRegistryService.InternationalStringType();
+                formatCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "mimeTypeDisplayName")) };
 
 
-                DocumentRegistryService.ClassificationType healthcareFacility2TypeCodeClassification = new DocumentRegistryService.ClassificationType();
-                healthcareFacility2TypeCodeClassification.classificationScheme = "urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1";
-                healthcareFacility2TypeCodeClassification.classifiedObject = documentEntryId;
-                healthcareFacility2TypeCodeClassification.id = "cla63";
-                healthcareFacility2TypeCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3", "secteurActiviteCode");
+                DocumentRegistryService.ClassificationType healthcareFacilityTypeCodeClassification = new DocumentRegistryService.ClassificationType();
+                healthcareFacilityTypeCodeClassification.classificationScheme = "urn:uuid:f33fb8ac-18af-42cc-ae0e-ed0b0bdb91e1";
+                healthcareFacilityTypeCodeClassification.classifiedObject = documentEntryId;
+                healthcareFacilityTypeCodeClassification.id = "cla63";
+                healthcareFacilityTypeCodeClassification.nodeRepresentation = cmi.GetKeyValue("TD3_3", "secteurActiviteCode");
 
 
                 slots = new List<DocumentRegistryService.SlotType1>();
                 slots.Add(createRegistrySlot("codingScheme", cmi.GetKeyValue("TD3_3", "secteurActiviteOID")));
-                healthcareFacility2TypeCodeClassification.Slot = slots.ToArray();
-                healthcareFacility2TypeCodeClassification.Name = new DocumentRegistryService.InternationalStringType();
-                healthcareFacility2TypeCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "secteurActiviteDisplayName")) };
+                healthcareFacilityTypeCodeClassification.Slot = slots.ToArray();
+                healthcareFacilityTypeCodeClassification.Name = new DocumentRegistryService.InternationalStringType();
+                healthcareFacilityTypeCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "secteurActiviteDisplayName")) };
 
 
                 DocumentRegistryService.ClassificationType practiceSettingCodeClassification = new DocumentRegistryService.ClassificationType();
@@ -385,25 +385,25 @@ namespace GynDMP
                 typeCodeClassification.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType(cmi.GetKeyValue("TD3_3", "typeDisplayName")) };
 
 
-                DocumentRegistryService.ExternalIdentifierType patientIdExternalIdentifier2 = new DocumentRegistryService.ExternalIdentifierType();
-                patientIdExternalIdentifier2.id = "ei25";
-                patientIdExternalIdentifier2.identificationScheme = "urn:uuid:58a6f841-87b3-4a3e-92fd-a8ffeff98427";
-                patientIdExternalIdentifier2.registryObject = documentEntryId;
-                patientIdExternalIdentifier2.value = cmi.GetKeyValue("TD3_3", "XDSDocumentEntry.patientId");
-                patientIdExternalIdentifier2.Name = new DocumentRegistryService.InternationalStringType();
-                patientIdExternalIdentifier2.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType("XDSDocumentEntry.patientId") };
+                DocumentRegistryService.ExternalIdentifierType documentPatientIdExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType();
+                documentPatientIdExternalIdentifier.id = "ei25";
+                documentPatientIdExternalIdentifier.identificationScheme = "urn:uuid:58a6f841-87b3-4a3e-92fd-a8ffeff98427";
+                documentPatientIdExternalIdentifier.registryObject = documentEntryId;
+                documentPatientIdExternalIdentifier.value = cmi.GetKeyValue("TD3_3", "XDSDocumentEntry.patientId");
+                documentPatientIdExternalIdentifier.Name = new DocumentRegistryService.InternationalStringType();
+                documentPatientIdExternalIdentifier.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType("XDSDocumentEntry.patientId") };
 
 
-                DocumentRegistryService.ExternalIdentifierType uniqueIdExternalIdentifier2 = new DocumentRegistryService.ExternalIdentifierType();
-                uniqueIdExternalIdentifier2.id = "ei26";
-                uniqueIdExternalIdentifier2.identificationScheme = "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab";
-                uniqueIdExternalIdentifier2.registryObject = documentEntryId;
-                uniqueIdExternalIdentifier2.value =  cmi.GetKeyValue("TD3_3", "XDSDocumentEntry.uniqueId");
-                uniqueIdExternalIdentifier2.Name = new DocumentRegistryService.InternationalStringType();
-                uniqueIdExternalIdentifier2.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType("XDSDocumentEntry.uniqueId") };
+                DocumentRegistryService.ExternalIdentifierType documentUniqueIdExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType();
+                documentUniqueIdExternalIdentifier.id = "ei26";
+                documentUniqueIdExternalIdentifier.identificationScheme = "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab";
+                documentUniqueIdExternalIdentifier.registryObject = documentEntryId;
+                documentUniqueIdExternalIdentifier.value =  cmi.GetKeyValue("TD3_3", "XDSDocumentEntry.uniqueId");
+                documentUniqueIdExternalIdentifier.Name = new DocumentRegistryService.InternationalStringType();
+                documentUniqueIdExternalIdentifier.Name.LocalizedString = new DocumentRegistryService.LocalizedStringType[] { createLocalizedStringType("XDSDocumentEntry.uniqueId") };
 
-                extrinsicObject.Classification = new DocumentRegistryService.ClassificationType[] { eventCodeClassification, authorClassification, classCodeClassification, confidentialityCodeClassification, confidentialityPSCodeClassification, formatCodeClassificationCDA, healthcareFacility2TypeCodeClassification, practiceSettingCodeClassification, typeCodeClassification };
-                extrinsicObject.ExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType[] { patientIdExternalIdentifier2, uniqueIdExternalIdentifier2 };
+                extrinsicObject.Classification = new DocumentRegistryService.ClassificationType[] { eventCodeClassification, authorClassification, classCodeClassification, confidentialityCodeClassification, confidentialityPSCodeClassification, formatCodeClassification, healthcareFacilityTypeCodeClassification, practiceSettingCodeClassification, typeCodeClassification };
+                extrinsicObject.ExternalIdentifier = new DocumentRegistryService.ExternalIdentifierType[] { documentPatientIdExternalIdentifier, documentUniqueIdExternalIdentifier };
             }
 
             submitObjectRequests.RegistryObjectList = new DocumentRegistryService.IdentifiableType[]{
@@ -412,7 +412,7 @@ namespace GynDMP
                 extrinsicObject };
 
 
-            DocumentRegistryService.RegistryResponseType response = null; ;
+            DocumentRegistryService.RegistryResponseType response = null;
             try
             {
                 if (async)
