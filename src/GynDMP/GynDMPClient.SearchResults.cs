@@ -46,30 +46,30 @@ namespace GynDMP
                     var query = from item in xdmp.Descendants(rim + "Slot") // look for elements with attribute
                                 where item.Attribute("name").Value == "serviceStartTime"
                                 select item;
-                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value.ToString()));
+                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value));
                     dmpResponsePreFormatedData = string.Empty;
                     foreach (var item in orderedQuery)
                     {
                         int y = 0;
-                        XElement ad = item.Parent;  // ExtrinsicObject
+                        XElement extrinsicObject = item.Parent;  // ExtrinsicObject
 
-                        string wf = string.Empty;
+                        string entrySection = string.Empty;
                         bool isFilterOk = true;
-                        wf = wf + "\r\n[ExtrinsicObject_" + x + "]\r\n";
-                        foreach(XElement item2 in ad.Descendants(rim + "Slot"))
+                        entrySection = entrySection + "\r\n[ExtrinsicObject_" + x + "]\r\n";
+                        foreach(XElement slot in extrinsicObject.Descendants(rim + "Slot"))
                         {
-                            if(item2.Attribute("name").Value == "codingScheme")
+                            if(slot.Attribute("name").Value == "codingScheme")
                             {
                                 string codingSchemeName = string.Empty;
-                                switch(item2.Parent.Attribute("classificationScheme").Value)
+                                switch(slot.Parent.Attribute("classificationScheme").Value)
                                 {
                                     case "urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a":
                                         codingSchemeName = "class";
                                         break;
                                     case "urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f":
                                         codingSchemeName = "confidentialityAccess";
-                                        if (item2.Parent.Attribute("nodeRepresentation").Value == "MASQUE_PS") codingSchemeName = codingSchemeName + "PS";
-                                        else if (item2.Parent.Attribute("nodeRepresentation").Value == "INVISIBLE_PATIENT") codingSchemeName += "Patient";
+                                        if (slot.Parent.Attribute("nodeRepresentation").Value == "MASQUE_PS") codingSchemeName = codingSchemeName + "PS";
+                                        else if (slot.Parent.Attribute("nodeRepresentation").Value == "INVISIBLE_PATIENT") codingSchemeName += "Patient";
                                         break;
                                     case "urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d":
                                         codingSchemeName = "mimeType";
@@ -91,55 +91,55 @@ namespace GynDMP
                                         break;
                                 }
 
-                                wf += codingSchemeName + "OID=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
-                                wf += codingSchemeName + "Code=" + item2.Parent.Attribute("nodeRepresentation").Value + "\r\n";
-                                wf += codingSchemeName + "DisplayName=" + item2.Parent.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
+                                entrySection += codingSchemeName + "OID=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += codingSchemeName + "Code=" + slot.Parent.Attribute("nodeRepresentation").Value + "\r\n";
+                                entrySection += codingSchemeName + "DisplayName=" + slot.Parent.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "sourcePatientInfo")
+                            else if (slot.Attribute("name").Value == "sourcePatientInfo")
                             {
-                                wf += "sourcePatientInfo=";
-                                foreach (var sourcePatientInfoItem in item2.Descendants(rim + "Value"))
-                                { wf += sourcePatientInfoItem.Value + "\\r\\n"; }
-                                wf += "\r\n";
+                                entrySection += "sourcePatientInfo=";
+                                foreach (var sourcePatientInfoItem in slot.Descendants(rim + "Value"))
+                                { entrySection += sourcePatientInfoItem.Value + "\\r\\n"; }
+                                entrySection += "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "authorInstitution")
+                            else if (slot.Attribute("name").Value == "authorInstitution")
                             {
                                 y++;
-                                wf += item2.Attribute("name").Value + y.ToString() + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + y.ToString() + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "authorPerson" | item2.Attribute("name").Value == "authorRole" | item2.Attribute("name").Value == "authorSpecialty")
+                            else if (slot.Attribute("name").Value == "authorPerson" | slot.Attribute("name").Value == "authorRole" | slot.Attribute("name").Value == "authorSpecialty")
                             {
                                 if (y == 0) y = 1;
-                                wf += item2.Attribute("name").Value + y.ToString() + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + y.ToString() + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
                             else
                             {
-                                wf += item2.Attribute("name").Value + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
                         }
-                        wf += "id=" + ad.Attribute("id").Value + "\r\n";
-                        wf += "lid=" + ad.Attribute("lid").Value + "\r\n";
-                        wf += "status=" + ad.Attribute("status").Value + "\r\n";
+                        entrySection += "id=" + extrinsicObject.Attribute("id").Value + "\r\n";
+                        entrySection += "lid=" + extrinsicObject.Attribute("lid").Value + "\r\n";
+                        entrySection += "status=" + extrinsicObject.Attribute("status").Value + "\r\n";
 
-                        wf += "Name=" + ad.Descendants(rim + "Name").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
-                        wf += "VersionInfo=" + ad.Descendants(rim + "VersionInfo").First().Attribute("versionName").Value + "\r\n";
-                        if (ad.Descendants(rim + "Description").ToList().Count > 0) wf += "Description=" + ad.Descendants(rim + "Description").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value.Replace("\r\n", "\\r\\n") + "\r\n"; else wf += "Description=null\r\n";
+                        entrySection += "Name=" + extrinsicObject.Descendants(rim + "Name").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
+                        entrySection += "VersionInfo=" + extrinsicObject.Descendants(rim + "VersionInfo").First().Attribute("versionName").Value + "\r\n";
+                        if (extrinsicObject.Descendants(rim + "Description").ToList().Count > 0) entrySection += "Description=" + extrinsicObject.Descendants(rim + "Description").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value.Replace("\r\n", "\\r\\n") + "\r\n"; else entrySection += "Description=null\r\n";
 
-                        foreach (XElement item3 in ad.Descendants(rim + "ExternalIdentifier"))
+                        foreach (XElement externalIdentifier in extrinsicObject.Descendants(rim + "ExternalIdentifier"))
                         {
-                            if(item3.Attribute("identificationScheme").Value == "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab")
+                            if(externalIdentifier.Attribute("identificationScheme").Value == "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab")
                             {
-                                wf += "registryObject=" + item3.Attribute("registryObject").Value + "\r\n";
+                                entrySection += "registryObject=" + externalIdentifier.Attribute("registryObject").Value + "\r\n";
                                 if (td3_1_filterXDSDocumentEntryUniqueId.Length > 0)
                                 {
-                                    isFilterOk = item3.Attribute("value").Value == td3_1_filterXDSDocumentEntryUniqueId;
+                                    isFilterOk = externalIdentifier.Attribute("value").Value == td3_1_filterXDSDocumentEntryUniqueId;
                                 }
                             }
-                            wf += item3.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "=" + item3.Attribute("value").Value + "\r\n";
+                            entrySection += externalIdentifier.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "=" + externalIdentifier.Attribute("value").Value + "\r\n";
                         }
                         if (isFilterOk)
                         {
-                            dmpResponsePreFormatedData = dmpResponsePreFormatedData + wf;
+                            dmpResponsePreFormatedData = dmpResponsePreFormatedData + entrySection;
                             x++;
                         }
                     }
@@ -178,19 +178,19 @@ namespace GynDMP
             {
                 try
                 {
-                    int rof = 0;
+                    int registryObjectCount = 0;
 
                     XElement xdmp = XElement.Parse(dmpResponseXML);
                     XNamespace rim = XNamespace.Get("urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0");
                     dmpResponsePreFormatedData = "[TD3_1]\r\n";
 
-                    var query = xdmp.Descendants(rim + "ObjectRef").Select(item => (item.Attribute("id").Value.ToString()));
+                    var query = xdmp.Descendants(rim + "ObjectRef").Select(item => item.Attribute("id").Value);
                     foreach (var item in query)
                     {
-                        rof++;
-                        dmpResponsePreFormatedData = dmpResponsePreFormatedData + "registryObject_" + rof .ToString()+ "=" + item.ToString() + "\r\n";
+                        registryObjectCount++;
+                        dmpResponsePreFormatedData = dmpResponsePreFormatedData + "registryObject_" + registryObjectCount.ToString()+ "=" + item + "\r\n";
                     }
-                    dmpResponsePreFormatedData = dmpResponsePreFormatedData + "count=" + rof.ToString() + "\r\n";
+                    dmpResponsePreFormatedData = dmpResponsePreFormatedData + "count=" + registryObjectCount.ToString() + "\r\n";
 
                     if (traceEnabled) File.WriteAllText(traceFolder + traceResponsePrefixFile + dmpTransaction + traceSuffixFile + "_preformated.txt", dmpResponsePreFormatedData);
                     dmpResponsePreFormatedData = dmpResponsePreFormatedData + "QueryName=GetAssociations\r\n";
@@ -224,7 +224,7 @@ namespace GynDMP
             {
                 try
                 {
-                    int rof = 0;
+                    int registryObjectCount = 0;
 
                     XElement xdmp = XElement.Parse(dmpResponseXML);
                     XNamespace rim = XNamespace.Get("urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0");
@@ -235,10 +235,10 @@ namespace GynDMP
                                 select item;
                     foreach (var item in query)
                     {
-                        rof++;
-                        dmpResponsePreFormatedData = dmpResponsePreFormatedData + "registryObject_" + rof .ToString()+ "=" + item.Attribute("targetObject").Value.ToString() + "\r\n";
+                        registryObjectCount++;
+                        dmpResponsePreFormatedData = dmpResponsePreFormatedData + "registryObject_" + registryObjectCount.ToString()+ "=" + item.Attribute("targetObject").Value + "\r\n";
                     }
-                    dmpResponsePreFormatedData = dmpResponsePreFormatedData + "count=" + rof.ToString() + "\r\n";
+                    dmpResponsePreFormatedData = dmpResponsePreFormatedData + "count=" + registryObjectCount.ToString() + "\r\n";
                     if (traceEnabled) File.WriteAllText(traceFolder + traceResponsePrefixFile + dmpTransaction + traceSuffixFile + "_preformated.txt", dmpResponsePreFormatedData);
                     dmpResponsePreFormatedData = dmpResponsePreFormatedData + "QueryName=GetDocuments\r\n";
                     dmpSearchDocs(INSC, dmpResponsePreFormatedData, false);
@@ -279,30 +279,30 @@ namespace GynDMP
                     var query = from item in xdmp.Descendants(rim + "Slot") // look for elements with attribute
                                 where item.Attribute("name").Value == "serviceStartTime"
                                 select item;
-                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value.ToString())).ThenBy(item => item.Parent.Descendants(rim + "LocalizedString").FirstOrDefault().Attribute("value").Value.ToString());
+                    var orderedQuery = query.OrderByDescending(item => long.Parse(item.Descendants(rim + "ValueList").FirstOrDefault().Descendants(rim + "Value").FirstOrDefault().Value)).ThenBy(item => item.Parent.Descendants(rim + "LocalizedString").FirstOrDefault().Attribute("value").Value);
                     dmpResponsePreFormatedData = string.Empty;
                     foreach (var item in orderedQuery)
                     {
                         int y = 0;
-                        XElement ad = item.Parent;  // ExtrinsicObject
+                        XElement extrinsicObject = item.Parent;  // ExtrinsicObject
 
-                        string wf = string.Empty;
+                        string entrySection = string.Empty;
                         bool isFilterOk = true;
-                        wf = wf + "\r\n[ExtrinsicObject_" + x + "]\r\n";
-                        foreach(XElement item2 in ad.Descendants(rim + "Slot"))
+                        entrySection = entrySection + "\r\n[ExtrinsicObject_" + x + "]\r\n";
+                        foreach(XElement slot in extrinsicObject.Descendants(rim + "Slot"))
                         {
-                            if(item2.Attribute("name").Value == "codingScheme")
+                            if(slot.Attribute("name").Value == "codingScheme")
                             {
                                 string codingSchemeName = string.Empty;
-                                switch(item2.Parent.Attribute("classificationScheme").Value)
+                                switch(slot.Parent.Attribute("classificationScheme").Value)
                                 {
                                     case "urn:uuid:41a5887f-8865-4c09-adf7-e362475b143a":
                                         codingSchemeName = "class";
                                         break;
                                     case "urn:uuid:f4f85eac-e6cb-4883-b524-f2705394840f":
                                         codingSchemeName = "confidentialityAccess";
-                                        if (item2.Parent.Attribute("nodeRepresentation").Value == "MASQUE_PS") codingSchemeName = codingSchemeName + "PS";
-                                        else if (item2.Parent.Attribute("nodeRepresentation").Value == "INVISIBLE_PATIENT") codingSchemeName += "Patient";
+                                        if (slot.Parent.Attribute("nodeRepresentation").Value == "MASQUE_PS") codingSchemeName = codingSchemeName + "PS";
+                                        else if (slot.Parent.Attribute("nodeRepresentation").Value == "INVISIBLE_PATIENT") codingSchemeName += "Patient";
                                         break;
                                     case "urn:uuid:a09d5840-386c-46f2-b5ad-9c3699a4309d":
                                         codingSchemeName = "mimeType";
@@ -324,55 +324,55 @@ namespace GynDMP
                                         break;
                                 }
 
-                                wf += codingSchemeName + "OID=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
-                                wf += codingSchemeName + "Code=" + item2.Parent.Attribute("nodeRepresentation").Value + "\r\n";
-                                wf += codingSchemeName + "DisplayName=" + item2.Parent.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
+                                entrySection += codingSchemeName + "OID=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += codingSchemeName + "Code=" + slot.Parent.Attribute("nodeRepresentation").Value + "\r\n";
+                                entrySection += codingSchemeName + "DisplayName=" + slot.Parent.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "sourcePatientInfo")
+                            else if (slot.Attribute("name").Value == "sourcePatientInfo")
                             {
-                                wf += "sourcePatientInfo=";
-                                foreach (var sourcePatientInfoItem in item2.Descendants(rim + "Value"))
-                                { wf += sourcePatientInfoItem.Value + "\\r\\n"; }
-                                wf += "\r\n";
+                                entrySection += "sourcePatientInfo=";
+                                foreach (var sourcePatientInfoItem in slot.Descendants(rim + "Value"))
+                                { entrySection += sourcePatientInfoItem.Value + "\\r\\n"; }
+                                entrySection += "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "authorInstitution")
+                            else if (slot.Attribute("name").Value == "authorInstitution")
                             {
                                 y++;
-                                wf += item2.Attribute("name").Value + y.ToString() + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + y.ToString() + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
-                            else if (item2.Attribute("name").Value == "authorPerson" | item2.Attribute("name").Value == "authorRole" | item2.Attribute("name").Value == "authorSpecialty")
+                            else if (slot.Attribute("name").Value == "authorPerson" | slot.Attribute("name").Value == "authorRole" | slot.Attribute("name").Value == "authorSpecialty")
                             {
                                 if (y == 0) y = 1;
-                                wf += item2.Attribute("name").Value + y.ToString() + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + y.ToString() + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
                             else
                             {
-                                wf += item2.Attribute("name").Value + "=" + item2.Descendants(rim + "Value").First().Value + "\r\n";
+                                entrySection += slot.Attribute("name").Value + "=" + slot.Descendants(rim + "Value").First().Value + "\r\n";
                             }
                         }
-                        wf += "id=" + ad.Attribute("id").Value + "\r\n";
-                        wf += "lid=" + ad.Attribute("lid").Value + "\r\n";
-                        wf += "status=" + ad.Attribute("status").Value + "\r\n";
+                        entrySection += "id=" + extrinsicObject.Attribute("id").Value + "\r\n";
+                        entrySection += "lid=" + extrinsicObject.Attribute("lid").Value + "\r\n";
+                        entrySection += "status=" + extrinsicObject.Attribute("status").Value + "\r\n";
 
-                        wf += "Name=" + ad.Descendants(rim + "Name").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
-                        wf += "VersionInfo=" + ad.Descendants(rim + "VersionInfo").First().Attribute("versionName").Value + "\r\n";
-                        if (ad.Descendants(rim + "Description").ToList().Count > 0) wf += "Description=" + ad.Descendants(rim + "Description").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value.Replace("\r\n", "\\r\\n") + "\r\n"; else wf += "Description=null\r\n";
+                        entrySection += "Name=" + extrinsicObject.Descendants(rim + "Name").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value + "\r\n";
+                        entrySection += "VersionInfo=" + extrinsicObject.Descendants(rim + "VersionInfo").First().Attribute("versionName").Value + "\r\n";
+                        if (extrinsicObject.Descendants(rim + "Description").ToList().Count > 0) entrySection += "Description=" + extrinsicObject.Descendants(rim + "Description").First().Descendants(rim + "LocalizedString").First().Attribute("value").Value.Replace("\r\n", "\\r\\n") + "\r\n"; else entrySection += "Description=null\r\n";
 
-                        foreach (XElement item3 in ad.Descendants(rim + "ExternalIdentifier"))
+                        foreach (XElement externalIdentifier in extrinsicObject.Descendants(rim + "ExternalIdentifier"))
                         {
-                            if(item3.Attribute("identificationScheme").Value == "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab")
+                            if(externalIdentifier.Attribute("identificationScheme").Value == "urn:uuid:2e82c1f6-a085-4c72-9da3-8640a32e42ab")
                             {
-                                wf += "registryObject=" + item3.Attribute("registryObject").Value + "\r\n";
+                                entrySection += "registryObject=" + externalIdentifier.Attribute("registryObject").Value + "\r\n";
                                 if (td3_1_filterXDSDocumentEntryUniqueId.Length > 0)
                                 {
-                                    isFilterOk = item3.Attribute("value").Value == td3_1_filterXDSDocumentEntryUniqueId;
+                                    isFilterOk = externalIdentifier.Attribute("value").Value == td3_1_filterXDSDocumentEntryUniqueId;
                                 }
                             }
-                            wf += item3.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "=" + item3.Attribute("value").Value + "\r\n";
+                            entrySection += externalIdentifier.Descendants(rim + "LocalizedString").First().Attribute("value").Value + "=" + externalIdentifier.Attribute("value").Value + "\r\n";
                         }
                         if (isFilterOk)
                         {
-                            dmpResponsePreFormatedData = dmpResponsePreFormatedData + wf;
+                            dmpResponsePreFormatedData = dmpResponsePreFormatedData + entrySection;
                             x++;
                         }
                     }
