@@ -384,7 +384,7 @@ namespace RallaLin.library
         public void toRtf(RichTextBox rtfBox)
         {
 
-            tileRtf(rtfBox, identValue(BenefIdent_Fields.nomUsuel) + " " + identValue(BenefIdent_Fields.prenomUsuel));
+            titleRtf(rtfBox, identValue(BenefIdent_Fields.nomUsuel) + " " + identValue(BenefIdent_Fields.prenomUsuel));
 
             lineRtf(rtfBox, "nom patronymique ", identValue(BenefIdent_Fields.nomPatronymique));
             lineRtf(rtfBox, "né(e) le ", identValue(BenefIdent_Fields.naissanceDate).Length > 0 ? identValue(BenefIdent_Fields.naissanceDate, true) : identValue(BenefIdent_Fields.naissanceDateEnCarte, true));
@@ -400,7 +400,7 @@ namespace RallaLin.library
             }
             lineRtf(rtfBox, "Rang de naissance", identValue(BenefIdent_Fields.rangDeNaissance));
 
-            tileRtf(rtfBox, "\r\nDONNEES AMO");
+            titleRtf(rtfBox, "\r\nDONNEES AMO");
 
             lineRtf(rtfBox, "Qualité", amoValue(BenefAMO_Fields.qualBenef, true));
             lineRtf(rtfBox, "Régime", amoValue(BenefAMO_Fields.codeRegime, true));
@@ -453,7 +453,7 @@ namespace RallaLin.library
             // donnée amc : au cas où
             if (amcValue(BenefAMC_Fields.numComplB2, false).Length > 0)
             {
-                tileRtf(rtfBox, "\r\nDONNEES AMC");
+                titleRtf(rtfBox, "\r\nDONNEES AMC");
                 lineRtf(rtfBox, "N°AMC form.B2", amcValue(BenefAMC_Fields.numComplB2));
                 lineRtf(rtfBox, "N°AMC form.EDI", amcValue(BenefAMC_Fields.numComplEDI));
                 lineRtf(rtfBox, "N°Adhérent", amcValue(BenefAMC_Fields.numAdherent));
@@ -469,7 +469,7 @@ namespace RallaLin.library
             }
         }
 
-        private void tileRtf(RichTextBox rtfBox, string TitleName)
+        private void titleRtf(RichTextBox rtfBox, string TitleName)
         {
             rtfBox.SelectionFont = new System.Drawing.Font(rtfBox.SelectionFont.Name, 8, System.Drawing.FontStyle.Bold);
             rtfBox.SelectedText = TitleName + "\r\n";
